@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class GHGuestButton : MonoBehaviour {
+	
+	private PLManager plManager;
+	
+	// Use this for initialization
+	void Start () {
+		
+		plManager = GameObject.FindGameObjectWithTag("PLManager").GetComponent<PLManager>();
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+		// Opens the league as a guest on a click over this object's 2D collider, only while the
+		// league is inactive. The point is mapped through Camera.main.
+		if( (Input.GetMouseButtonDown(0)) && (plManager.plState == PLManager.PLState.INACTIVE) )
+		{
+			
+			if( Input.GetMouseButtonDown(0) ){
+				Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				Vector2 v2 = new Vector2(mousePosition.x, mousePosition.y);
+			
+				if (collider2D == Physics2D.OverlapPoint(v2))
+				{
+					plManager.OpenPocketLeague(PLManager.PLGameState.GUEST);
+					
+				}
+			}
+		}
+		
+	}
+}

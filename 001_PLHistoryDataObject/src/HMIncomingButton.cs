@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class HMIncomingButton : MonoBehaviour {
+	
+	private PLManager plManager;
+	
+	// Use this for initialization
+	void Start () {
+		
+		plManager = GameObject.FindGameObjectWithTag("PLManager").GetComponent<PLManager>();
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+		// Any click on this collider, in any plState, shows the screen by this exact name.
+		if(Input.GetMouseButtonDown(0))
+		{
+			Vector3 mousePosition = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 v2 = new Vector2(mousePosition.x, mousePosition.y);
+			
+			if (collider2D == Physics2D.OverlapPoint(v2))
+			{
+				plManager.ShowScreen("Incoming Screen");
+			}
+		}
+		
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using PLManagers;
+
+/// <summary>
+/// Returns to Sign Up Screen 1 when a click or tap hits this object's collider; the target screen
+/// is chosen by its name string.
+/// </summary>
+public class SUBackButton2 : MonoBehaviour 
+{
+	// the manager for this scene
+	PLManager plManager;
+	
+	// Use this for initialization
+	void Start () 
+	{
+    	plManager = GameObject.FindGameObjectWithTag("PLManager").GetComponent<PLManager>();
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			// convert from mouse point to world position
+			Vector3 screenPos = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+		
+			// create a world rect for mouse point
+			Vector2 mouse = new Vector2(screenPos.x, screenPos.y);
+		
+			// test if button clicked
+			if (this.collider2D == Physics2D.OverlapPoint(mouse))
+			{
+				plManager.ShowScreen("Sign Up Screen 1");
+			}
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using PLManagers;
+
+public class TRIntermediateButton : MonoBehaviour 
+{
+	// the manager for this scene
+	PLManager plManager;
+	
+	public LayerMask rankingMask;
+	
+	// Use this for initialization
+	void Start () 
+	{
+    	plManager = GameObject.FindGameObjectWithTag("PLManager").GetComponent<PLManager>();
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			// convert from mouse point to world position
+			Vector3 screenPos = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+		
+			// create a world rect for mouse point
+			Vector2 mouse = new Vector2(screenPos.x, screenPos.y);
+		
+			// test if button clicked
+			if (this.collider2D == Physics2D.OverlapPoint(mouse))
+			{
+				// Refetches with the current league, order and direction, changing only the
+				// ranking. The choice is saved so TRCurrentRanking restores its sprite on the next
+				// load.
+				plManager.RetrieveTournamentGames(plManager.trLeague, "intermediate", plManager.trOrder, plManager.trAsc);
+				PlayerPrefs.SetString("tournamentRanking", "intermediate");
+				
+				GameObject trCurrentRankingButtonGO = GameObject.FindGameObjectWithTag("TRCurrentRankingButton");
+				// Closes the ranking picker and shows the table again. isRankingFilter is reset so
+				// the next click on the current-ranking button opens the picker.
+				trCurrentRankingButtonGO.GetComponent<TRCurrentRanking>().isRankingFilter = false;
+				trCurrentRankingButtonGO.GetComponent<TRCurrentRanking>().EnableRankingButtons(false);
+				trCurrentRankingButtonGO.GetComponent<SpriteRenderer>().sprite = trCurrentRankingButtonGO.GetComponent<TRCurrentRanking>().intermediateSprite;
+			}
+		}
+	}
+}

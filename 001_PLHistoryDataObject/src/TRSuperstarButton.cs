@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Selects the superstar ranking tier. Taps are hit-tested against this object's 2D collider in
+/// camera world space.
+/// </summary>
+public class TRSuperstarButton : MonoBehaviour {
+	// retrieve global variables
+	private PLManager plManager;
+	
+	// Use this for initialization
+	void Start () {
+		plManager = GameObject.FindGameObjectWithTag("PLManager").GetComponent<PLManager>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (Input.GetMouseButtonDown(0)) 
+		{
+			// see if the finger clicked on the box in the scene screen
+			Vector3 screenCoords = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 touchCoords = new Vector2(screenCoords.x, screenCoords.y);
+			if (collider2D == Physics2D.OverlapPoint(touchCoords)) 
+			{
+				// retrieve the superstar ranking
+				plManager.RetrieveTournamentGames(plManager.trLeague, "superstar", plManager.trOrder, plManager.trAsc);
+				
+				// set tournamentRanking playerpref
+				PlayerPrefs.SetString("tournamentRanking", "superstar");
+				
+				// The ranking picker is closed and shows this tier's sprite. The choice is also
+				// kept in PlayerPrefs under tournamentRanking.
+				GameObject filterButton = GameObject.FindGameObjectWithTag("TRCurrentRankingButton");
+				filterButton.GetComponent<TRCurrentRanking>().isRankingFilter = false;
+				filterButton.GetComponent<TRCurrentRanking>().EnableRankingButtons(false);
+				filterButton.GetComponent<SpriteRenderer>().sprite = filterButton.GetComponent<TRCurrentRanking>().superstarSprite;
+			}
+		}
+	}
+}
