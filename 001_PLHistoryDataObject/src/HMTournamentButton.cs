@@ -20,6 +20,7 @@ public class HMTournamentButton : MonoBehaviour {
 			
 			if(collider2D == Physics2D.OverlapPoint(touchPos))
 			{
+				plManager.ShowScreen("Tournament Screen");
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using PLScreenFunctions;
-using PLMemberDataObject;
 
 public class LBLeagueButton : MonoBehaviour {
 	

@@ -201,7 +201,8 @@ public class PLManager : MonoBehaviour {
 		USER_LOGIN,
 		VIP_LOGIN,
 		MAIN_MENU,
-		GAME_OVER
+		GAME_OVER,
+		QUIT
 	};
 	
 	public enum PLState {
@@ -214,7 +215,11 @@ public class PLManager : MonoBehaviour {
 		GUEST_MODE,
 		SINGLE_MODE,
 		PVP_MODE,
-		GROUP_CHALLENGE_MODE
+		GROUP_CHALLENGE_MODE,
+		MULTIPLAYERSERVER,
+		MULTIPLAYERCLIENT,
+		MULTIPLAYERHOST,
+		Gacha
 	};
 	
 	public delegate void OpenPocketLeagueDelegate();
@@ -317,6 +322,7 @@ public class PLManager : MonoBehaviour {
 		showMainMenuDelegate = new ShowMainMenuDelegate(InitDelegate);
 		logoutDelegate  = new LogoutDelegate(InitDelegate);
 		afterLoginDelegate = new AfterLoginDelegate(InitDelegate);
+		errorDelegate = new ErrorDelegate(InitDelegate);
 		
 		activeScreensGO = new List<GameObject>();
 		openMenuButtonGO = GameObject.FindGameObjectWithTag("OpenMenuButton");

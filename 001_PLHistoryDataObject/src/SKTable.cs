@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PLGemsDataObject;
-using PLManagers;
 
 /// <summary>
 /// Runs in the editor as well as in play mode, so Awake and OnGUI need the tagged PLManager in the

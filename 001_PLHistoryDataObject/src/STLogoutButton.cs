@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// Logs out when a click or tap lands on the collider that Physics2D.OverlapPoint returns at that

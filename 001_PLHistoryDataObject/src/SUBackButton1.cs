@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// Returns to the Login Screen when a click or tap hits this object's collider; the target screen

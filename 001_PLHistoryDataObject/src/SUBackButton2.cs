@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// Returns to Sign Up Screen 1 when a click or tap hits this object's collider; the target screen

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// First sign-up step. It reads the email confirmation and both password fields, and moves on only

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 public class SUSignUp : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// Button that shows the chosen ranking; clicking it toggles between the ranking picker and the

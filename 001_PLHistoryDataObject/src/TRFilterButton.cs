@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// Column sort header; orderBy is the column name passed to RetrieveTournamentGames.

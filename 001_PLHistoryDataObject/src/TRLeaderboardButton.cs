@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLManagers;
 
 /// <summary>
 /// Opens the Leaderboard Screen when a click or tap hits this object's collider.

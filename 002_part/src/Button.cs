@@ -20,12 +20,12 @@ public class Button : MonoBehaviour {
 		if(Input.touchCount > 0){
 			if (Input.GetTouch(0).phase == TouchPhase.Ended && detectMouseDown == true){ mouseUp(); }
 		}
-		// A new coroutine starts every frame, so began lasts at most one frame after mouseDown
+		// A new coroutine starts every frame, so began lasts at most one frame after OnMouseDown
 		// before turning into stationary.
 		StartCoroutine(checkState());
 	}
 	
-	public virtual void mouseDown (){
+	public virtual void OnMouseDown (){
 		if(clickSound != null){
 			audio.PlayOneShot (clickSound);
 		}

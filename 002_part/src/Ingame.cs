@@ -153,6 +153,16 @@ public class Ingame : MonoBehaviour {
 			
 			if(!paused){
 				playTime = Time.timeSinceLevelLoad;
+				// The round's clock counts down in scaled time; at zero the round stops as at KO,
+				// and time is up.
+				gameTime = Mathf.Max(gameTime - Time.deltaTime, 0);
+				minute = Mathf.FloorToInt(gameTime) / 60;
+				second = Mathf.FloorToInt(gameTime) % 60;
+				timeDisplay.text = minute.ToString("00") + ":" + second.ToString("00");
+				if(gameTime == 0){
+					started = false;
+					endGame(1);
+				}
 
 
 				if(playTime > spawnTimeVariable){
@@ -238,7 +248,7 @@ public class Ingame : MonoBehaviour {
 		}else{
  			if(mainMenuButton.began){
 				Time.timeScale = 1;
-					plManager.plGameMode = PLManager.PLGameMode.SINGLE;
+					plManager.plGameMode = PLManager.PLGameMode.SINGLE_MODE;
 					plController.SwitchState();
 					plController.SwitchScene();
 
@@ -324,7 +334,7 @@ public class Ingame : MonoBehaviour {
 		Debug.Log(plManager.plGameMode);
 		// Versus and multiplayer results hide replay, menu and high score and move the score up to
 		// y 183.
-		if(plManager.plGameMode == PLManager.PLGameMode.VERSUS || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERCLIENT || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERHOST){
+		if(plManager.plGameMode == PLManager.PLGameMode.PVP_MODE || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERCLIENT || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERHOST){
 			
 			replayButtonObject.SetActive(false);
 			mainMenuButtonObject.SetActive(false);

@@ -5,13 +5,25 @@ namespace PLHistoryDataObject
 {
     /// <summary>
     /// Holds one past match. guestList and me are allocated here, so they are empty or default
-    /// rather than null until filled.
+    /// rather than null until filled. Game, host and the other players always start as empty
+    /// objects, so a field stays at its default when the server omitted that part.
     /// </summary>
     public class PLHistoryData
     {
+        /// <summary>
+        /// Filled for both match kinds; only the tournament branch sets name.
+        /// </summary>
         public Game         game;
+        /// <summary>
+        /// Host and guest are set only for one-on-one matches; tournaments use guestList and me
+        /// instead.
+        /// </summary>
         public Player       host;
         public Player       guest;
+        /// <summary>
+        /// Holds PLHistoryData.Player objects, in server order; empty unless a tournament had
+        /// guests.
+        /// </summary>
         public List<Player> guestList;
         public Player       me;
 

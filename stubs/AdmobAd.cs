@@ -1,0 +1,32 @@
+// Stand-in for the AdMob ad plug-in (an ad service, not rebuilt): it shows nothing and only
+// records whether the banner would show.
+using UnityEngine;
+
+public class AdmobAd {
+	public enum AdLayout { Bottom_Left }
+	public enum TagForChildrenDirectedTreatment { Unset }
+
+	static AdmobAd instance;
+	public bool bannerShown;
+	public bool bannerLoaded;
+
+	public static AdmobAd Instance() {
+		if (instance == null) {
+			instance = new AdmobAd();
+		}
+		return instance;
+	}
+
+	public void LoadBannerAd(Vector2 size, AdLayout layout, Vector3 offset, bool showImmediately, string[] keywords, TagForChildrenDirectedTreatment tag) {
+		bannerLoaded = true;
+		bannerShown = showImmediately;
+	}
+
+	public void ShowBannerAd() {
+		bannerShown = true;
+	}
+
+	public void HideBannerAd() {
+		bannerShown = false;
+	}
+}
