@@ -12,8 +12,8 @@ public class ParserTests {
 			+ "\"coinCount\":100,\"gemCount\":40,\"roles\":\"USER\",\"log\":\"\",\"refId\":\"r" + id + "\"" + extra + "}";
 	}
 
-	static string Entry(string player, string role, string status, int score, int win) {
-		return "{\"player\":" + player + ",\"role\":\"" + role + "\",\"status\":\"" + status + "\",\"score\":" + score + ",\"win\":" + win + "}";
+	static string Entry(string player, string role, string status, int score, int win, string extra = "") {
+		return "{\"player\":" + player + ",\"role\":\"" + role + "\",\"status\":\"" + status + "\",\"score\":" + score + ",\"win\":" + win + extra + "}";
 	}
 
 	const string GameJson = "{\"type\":\"PVP\",\"status\":\"COMPLETED\",\"size\":2,\"current\":2,\"gemType\":\"Gem\",\"gems\":20,\"id\":7,\"date\":\"2026-12-01T10:00:00\"}";
@@ -76,7 +76,7 @@ public class ParserTests {
 			+ ",\"guest\":" + Entry(Player(2, "b", 5), "GUEST", "LOSE", 3, 0) + "}},"
 			+ "{\"tournament\":{\"game\":{\"name\":\"Cup\",\"type\":\"TOURNAMENT\",\"status\":\"COMPLETED\",\"size\":3,\"current\":3,\"gemType\":\"Gem\",\"gems\":10,\"id\":4,\"date\":\"2026-12-02\"},"
 			+ "\"guest\":[" + Entry(Player(1, "a", 5), "GUEST", "WIN", 80, 1) + "," + Entry(Player(2, "b", 5), "GUEST", "LOSE", 60, 0) + "],"
-			+ "\"me\":" + Entry(Player(2, "b", 5, ",\"pos\":2"), "GUEST", "LOSE", 60, 0) + "}}]");
+			+ "\"me\":" + Entry(Player(2, "b", 5), "GUEST", "LOSE", 60, 0, ",\"pos\":2") + "}}]");
 		List<PLHistoryDataObject.PLHistoryData> parsed = PLHistoryDataObject.PLHistoryDataHelper.ParseHistoryDataArray(histories);
 		Assert.Null(parsed[0].game.name);
 		Assert.Equal(new DateTime(2026, 12, 1, 10, 0, 0), parsed[0].game.date);
