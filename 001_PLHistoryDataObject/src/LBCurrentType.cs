@@ -69,7 +69,10 @@ public class LBCurrentType : MonoBehaviour {
 				// on a tap.
 				EnableTypeButtons(!isTypeFilter);
 				
-				GameObject.FindGameObjectWithTag("LBLeagueTable").SetActive(false);
+				GameObject leagueTableGO = GameObject.FindGameObjectWithTag("LBLeagueTable");
+				// The tag lookup returns null once the league table is inactive.
+				if (leagueTableGO != null)
+					leagueTableGO.SetActive(false);
 				
 				isTypeFilter = !isTypeFilter;
 			}

@@ -47,7 +47,10 @@ public class LBLeagueButton : MonoBehaviour {
 			
 			lbTable.SetActive(isLeagueTable);
 			
-			GameObject.FindGameObjectWithTag("LBTypeFilter").SetActive(false);
+			GameObject typeFilterGO = GameObject.FindGameObjectWithTag("LBTypeFilter");
+			// The tag lookup returns null once the type picker is inactive.
+			if (typeFilterGO != null)
+				typeFilterGO.SetActive(false);
 			
 			isLeagueTable = !isLeagueTable;
 		}

@@ -484,6 +484,7 @@ public class PLManager : MonoBehaviour {
 		searchFriendsPlayers = new List<PLPlayerDataObject.PLPlayerData>();
 		isSearchFriendsPlayers = false;
 		ShowScreen ("Search Friends Screen");
+		searchFriendsScreenGO.GetComponent<SFScreen>().parentScreenName = parentScreenName;
 	}
 	
 	public void ShowVersusScreen(PLGameDataObject.PLGameData gameData, PLHistoryDataObject.PLHistoryData historyData, PLPlayerDataObject.PLPlayerData playerData, PLChallengeGameDataObject.PLChallengeGameData challengeGame, PLChallengeGameDataObject.PLChallengeGameData.Player challengeGamePlayer, string gameType) {
@@ -529,6 +530,7 @@ public class PLManager : MonoBehaviour {
 		AdmobAd.Instance().ShowBannerAd();
 		
 		if (screenName == "Friends Screen") {
+			RetrieveFriends(frOrder, frAsc);
 			friendsScreenGO.SetActive(true);
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
