@@ -14,6 +14,7 @@ public class Game : IDisposable {
 	public static readonly PocketLeagueServer.Server Server = StartServer();
 	static readonly HttpClient http = new HttpClient();
 	static int users;
+	readonly List<Exception> thrown = new List<Exception>();
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "pl-prefs-" + Guid.NewGuid().ToString("N") + ".json");
 
 	static PocketLeagueServer.Server StartServer() {
@@ -31,6 +32,7 @@ public class Game : IDisposable {
 
 	/// <summary>Starts the program again, keeping the PlayerPrefs file (as a player's device does).</summary>
 	public void Restart() {
+		thrown.AddRange(Engine.Exceptions);
 		Engine.Reset();
 		Engine.Quiet = true;
 		Scenes.Register();
@@ -39,7 +41,7 @@ public class Game : IDisposable {
 	}
 
 	public void Dispose() {
-		List<Exception> thrown = new List<Exception>(Engine.Exceptions);
+		thrown.AddRange(Engine.Exceptions);
 		Engine.Reset();
 		File.Delete(prefs);
 		Assert.Empty(thrown);
