@@ -507,7 +507,8 @@ namespace UnityEngine {
 				return Time.time >= resumeTime;
 			}
 			if (wait is WWW) {
-				return ((WWW)wait).isDone;
+				// As in Unity, not in the frame it yielded, however fast the answer came.
+				return ((WWW)wait).isDone && Time.frameCount > yieldFrame;
 			}
 			if (wait is Coroutine) {
 				return ((Coroutine)wait).done;
