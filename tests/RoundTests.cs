@@ -168,7 +168,7 @@ public class RoundTests {
 			Assert.Equal("READY", Text("Ready"));
 			Assert.Equal("Score: 0", Text("Score"));
 			Assert.False(Results());
-			Assert.False(Enumerable.Range(1, 5).Any(Grey));
+			Assert.DoesNotContain(Enumerable.Range(1, 5), Grey);
 			Until(game, 30, Results);
 			game.Do("click MainMenuButton");
 			Assert.Equal("Pocket League", Application.loadedLevelName);
