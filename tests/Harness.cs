@@ -76,10 +76,20 @@ public class Game : IDisposable {
 		return prefix + (++users) + Guid.NewGuid().ToString("N").Substring(0, 4);
 	}
 
+	/// <summary>A JSON object the server answered.</summary>
+	public static System.Collections.IDictionary Json(string json) {
+		return (System.Collections.IDictionary)MiniJSON.Json.Deserialize(json);
+	}
+
 	/// <summary>A player registered straight at the server (another device); returns the id.</summary>
 	public static int Register(string name, string password = "secret") {
 		string json = Api("/api/user/register", "email=" + name + "@mail.test&password=" + password + "&name=" + name);
-		return int.Parse(((System.Collections.IDictionary)MiniJSON.Json.Deserialize(json))["id"].ToString());
+		return int.Parse(Json(json)["id"].ToString());
+	}
+
+	/// <summary>A player's record as the server holds it, asked by that user.</summary>
+	public static System.Collections.IDictionary Find(int id, string user) {
+		return Json(Api("/api/user/find?id=" + id, null, user));
 	}
 
 	/// <summary>A call to the league server as another player's device makes it: auth added.</summary>

@@ -8,16 +8,12 @@ using UnityEngine;
 using Xunit;
 
 public class LeagueTests {
-	static IDictionary Obj(string json) {
-		return (IDictionary)MiniJSON.Json.Deserialize(json);
-	}
-
 	static int Id(string json) {
-		return int.Parse(Obj(json)["id"].ToString());
+		return int.Parse(Game.Json(json)["id"].ToString());
 	}
 
 	static string Gems(int id, string user) {
-		return Obj(Game.Api("/api/user/find?id=" + id, null, user))["gemCount"].ToString();
+		return Game.Find(id, user)["gemCount"].ToString();
 	}
 
 	/// <summary>Single games played at the server, one per score.</summary>
@@ -37,7 +33,7 @@ public class LeagueTests {
 
 	/// <summary>The open group challenge of that name.</summary>
 	static IDictionary Challenge(string name, string asker) {
-		return ((IList)Obj(Game.Api("/api/game/tournament/findNew?from=0&length=50", null, asker))["games"])
+		return ((IList)Game.Json(Game.Api("/api/game/tournament/findNew?from=0&length=50", null, asker))["games"])
 			.Cast<IDictionary>().Select(x => (IDictionary)x["game"]).First(x => (string)x["name"] == name);
 	}
 
@@ -220,7 +216,7 @@ public class LeagueTests {
 			Tap(game, other);
 			game.Do("click VSAddGem", "click VSStartButton");
 			Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
-			IDictionary pvp = (IDictionary)((IList)Obj(Game.Api("/api/game/pvp/incoming", null, other))["games"])[0], g = (IDictionary)pvp["game"];
+			IDictionary pvp = (IDictionary)((IList)Game.Json(Game.Api("/api/game/pvp/incoming", null, other))["games"])[0], g = (IDictionary)pvp["game"];
 			Assert.Equal(new object[] { "PENDING", 20L, me }, new[] { g["status"], g["gems"], ((IDictionary)((IDictionary)pvp["host"])["player"])["name"] });
 			Assert.Equal("80", Gems(Game.PL.CurrentUser().id, me));
 		}

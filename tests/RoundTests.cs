@@ -58,10 +58,6 @@ public class RoundTests {
 		return int.Parse(Text("ResultScore").Substring("score: ".Length));
 	}
 
-	static IDictionary Find(int id, string user) {
-		return (IDictionary)MiniJSON.Json.Deserialize(Game.Api("/api/user/find?id=" + id, null, user));
-	}
-
 	static string PracticeRound(Game game, out int id) {
 		string name = Game.NewName("pr");
 		id = Game.Register(name);
@@ -188,7 +184,7 @@ public class RoundTests {
 			Defend(game, 8);
 			Until(game, 30, Results);
 			Assert.Null(Game.Active("PocketLeagueButtonGameOver"));
-			IDictionary player = Find(id, me);
+			IDictionary player = Game.Find(id, me);
 			Assert.Equal((long)ResultScore(), player["bestScore"]);
 			Assert.Equal(1L, player["gameCount"]);
 		}
@@ -200,7 +196,7 @@ public class RoundTests {
 			string host = Game.NewName("host"), me = Game.NewName("me");
 			Game.Register(host);
 			int myId = Game.Register(me);
-			IDictionary challenge = (IDictionary)MiniJSON.Json.Deserialize(Game.Api("/api/game/pvp/play", "gems=10&player=" + myId, host));
+			IDictionary challenge = Game.Json(Game.Api("/api/game/pvp/play", "gems=10&player=" + myId, host));
 			game.LogIn(me);
 			game.Do("click HMIncomingButton");
 			game.Do("tap " + Game.At(host), "click VSStartButton");
@@ -231,9 +227,9 @@ public class RoundTests {
 			int id;
 			string me = PracticeRound(game, out id);
 			Defend(game, 10.5f);
-			Assert.Equal(10L, Find(id, me)["playedTime"]);
+			Assert.Equal(10L, Game.Find(id, me)["playedTime"]);
 			Defend(game, 10);
-			Assert.Equal(20L, Find(id, me)["playedTime"]);
+			Assert.Equal(20L, Game.Find(id, me)["playedTime"]);
 		}
 	}
 
@@ -307,15 +303,15 @@ public class RoundTests {
 			int id;
 			string me = PracticeRound(game, out id);
 			Until(game, 30, Results);
-			long played = (long)Find(id, me)["playedTime"];
+			long played = (long)Game.Find(id, me)["playedTime"];
 			Assert.True(played > 0);
 			game.Do("wait 15");
-			Assert.Equal(played, Find(id, me)["playedTime"]);
+			Assert.Equal(played, Game.Find(id, me)["playedTime"]);
 			// A guest round on the same device (the login still stored) sends nothing.
 			game.Restart();
 			game.Do("click GHGuestButton", "wait 15");
 			Assert.Equal("Game", Application.loadedLevelName);
-			Assert.Equal(played, Find(id, me)["playedTime"]);
+			Assert.Equal(played, Game.Find(id, me)["playedTime"]);
 		}
 	}
 }

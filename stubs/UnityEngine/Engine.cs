@@ -228,10 +228,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static int RequestsInFlight {
-			get { return WWW.InFlight; }
-		}
-
 		public static void MouseDown(Vector2 screenPos) {
 			Input.pending.Add(new Input.HostEvent { kind = 0, position = screenPos });
 		}
