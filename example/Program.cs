@@ -2,9 +2,10 @@
 // command a line from stdin; after each command it runs frames until no request is in flight
 // (and one more).
 //   show            what the last frame drew: clickable objects, ex2D texts and sprites (the
-//                   round), GUI labels, buttons and fields
+//                   round), animators' last triggers, GUI labels, buttons and fields
 //   click NAME      mouse down and up over the active object of that name
 //   tap X Y         a click at a GUI point (top-left origin), for table rows and fields
+//   drag X Y DX DY  a one-finger drag from a GUI point by DX DY pixels (scrolls tables)
 //   type TEXT       text into the focused field ("\b" deletes a character)
 //   key NAME        a key press (UnityEngine.KeyCode name, e.g. LeftArrow, F5)
 //   wait SECONDS    run the frames of that much time
@@ -51,6 +52,10 @@ public static class Commands {
 					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					Engine.Click(new Vector2(float.Parse(xy[0], inv), Screen.height - float.Parse(xy[1], inv)));
 					break;
+				case "drag":
+					float[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, inv)).ToArray();
+					Engine.Drag(new Vector2(d[0], Screen.height - d[1]), new Vector2(d[2], -d[3]));
+					break;
 				case "type":
 					Engine.Type(arg.Replace("\\b", "\b"));
 					Engine.Step();
@@ -63,7 +68,7 @@ public static class Commands {
 					Engine.StepSeconds(float.Parse(arg, inv));
 					break;
 				default:
-					Console.WriteLine("commands: show, click NAME, tap X Y, type TEXT, key NAME, wait SECONDS, quit");
+					Console.WriteLine("commands: show, click NAME, tap X Y, drag X Y DX DY, type TEXT, key NAME, wait SECONDS, quit");
 					return true;
 			}
 		} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
@@ -96,6 +101,10 @@ public static class Commands {
 			if (font != null && font.enabled && font.text != string.Empty) Console.WriteLine($"  text      {go.name} \"{font.text}\"");
 			exSprite sprite = go.GetComponent<exSprite>();
 			if (sprite != null) Console.WriteLine($"  sprite    {go.name} color {sprite.color.r:0.#},{sprite.color.g:0.#},{sprite.color.b:0.#}");
+		}
+		foreach (GameObject go in Engine.SceneObjects) {
+			Animator animator = go.activeInHierarchy ? go.GetComponent<Animator>() : null;
+			if (animator != null && animator.enabled) Console.WriteLine($"  animator  {go.name} \"{animator.lastTrigger}\"");
 		}
 		string previous = null;
 		foreach (var e in Engine.LastFrameGUI) {

@@ -553,6 +553,7 @@ public class PLManager : MonoBehaviour {
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
 		} else if (screenName == "Incoming Screen") {
+			RetrieveIncomingGames(inOrder, inAsc);
 			incomingScreenGO.SetActive(true);
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
@@ -569,7 +570,6 @@ public class PLManager : MonoBehaviour {
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
 		} else if (screenName == "Search Friends Screen") {
-			searchFriendsScreenGO.GetComponent<SFScreen>().parentScreenName = "Friends Screen";
 			searchFriendsScreenGO.SetActive(true);
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
@@ -591,6 +591,7 @@ public class PLManager : MonoBehaviour {
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
 		} else if (screenName == "Tournament Screen") {
+			RetrieveLeagues();
 			tournamentScreenGO.SetActive(true);
 			menuGO.SetActive(true);
 			openMenuButtonGO.SetActive(true);
@@ -786,7 +787,6 @@ public class PLManager : MonoBehaviour {
 			Debug.Log ("WWW Ok!: " + www.text);
 			isIncomingGames = false;
 			incomingGames = null;
-			RetrieveIncomingGames(inOrder, inAsc);
 			ShowScreen("Incoming Screen");
 			CloseLoadingScreen();
 		} else {

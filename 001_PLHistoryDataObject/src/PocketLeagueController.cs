@@ -20,8 +20,13 @@ public class PocketLeagueController : MonoBehaviour, Boo.Lang.ICallable {
 		plManager.startPVPGameDelegate = new PLManager.StartPVPGameDelegate(LoadGameScene);
 		plManager.startGroupChallengeDelegate = new PLManager.StartGroupChallengeDelegate(LoadGameScene);
 		
+		// The league's close goes back to the menu scene from the game scene; in the menu scene
+		// there is nothing to do.
 		if (ingame != null) {
 			ingame.endGameDelegate = this;
+			plManager.showMainMenuDelegate = new PLManager.ShowMainMenuDelegate(SwitchScene);
+		} else {
+			plManager.showMainMenuDelegate = delegate {};
 		}
 	}
 	
@@ -40,10 +45,6 @@ public class PocketLeagueController : MonoBehaviour, Boo.Lang.ICallable {
 	}
 	
 	public void SwitchScene () {
-		if (Application.loadedLevelName == gameSceneName) {
-			Application.LoadLevel(menuSceneName);
-		} else {
-			Application.LoadLevel(gameSceneName);
-		}
+		Application.LoadLevel(menuSceneName);
 	}
 }

@@ -13,8 +13,6 @@ public class TRScreen : MonoBehaviour {
 	{
 		// retrieve the manager class
 		plManager = GameObject.FindGameObjectWithTag("PLManager").GetComponent<PLManager>();
-		// Leagues are requested once per component lifetime, on Start, not on each enable.
-		plManager.RetrieveLeagues();
 	}
 	
 	// Update is called once per frame

@@ -101,13 +101,19 @@ public class VSScreen : MonoBehaviour
 
 	/// <summary>
 	/// On the first enable this runs before Start, while plManager is still null, so Start sets the
-	/// bid then. Each later re-enable resets the stake to the minimum.
+	/// bid then. Each later re-enable resets the stake to the minimum and shows again what the
+	/// group-challenge modes hide.
 	/// </summary>
 	void OnEnable()
 	{
 		if (plManager != null)
 		{
 			bid = plManager.gemMinimum;
+			vsGuestGemGO.SetActive(true);
+			vsVersusGO.SetActive(true);
+			vsAddDeleteFriendGO.SetActive(true);
+			vsHostStatusGO.SetActive(true);
+			vsGuestStatusGO.SetActive(true);
 		}
 	}
 
@@ -352,9 +358,6 @@ public class VSScreen : MonoBehaviour
 				rightLevel = "LVL " + history.me.level.ToString() + ", " + history.me.ranking;
 				rightGemCount = history.me.win.ToString();
 				
-				// Nothing in this class turns the guest gem, versus, add/delete-friend or host and
-				// guest status objects back on, so after a group-challenge mode they stay hidden
-				// in every other mode.
 				vsGuestAvatarGO.SetActive(false);
 				vsGuestAvatarPlaceholderGO.SetActive(false);
 				vsGuestGemGO.SetActive(false);

@@ -332,9 +332,9 @@ public class Ingame : MonoBehaviour {
 	
 	public virtual void ChangeResultPage (){
 		Debug.Log(plManager.plGameMode);
-		// Versus and multiplayer results hide replay, menu and high score and move the score up to
-		// y 183.
-		if(plManager.plGameMode == PLManager.PLGameMode.PVP_MODE || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERCLIENT || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERHOST){
+		// Versus, group challenge and multiplayer results hide replay, menu and high score and move
+		// the score up to y 183.
+		if(plManager.plGameMode == PLManager.PLGameMode.PVP_MODE || plManager.plGameMode == PLManager.PLGameMode.GROUP_CHALLENGE_MODE || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERCLIENT || plManager.plGameMode == PLManager.PLGameMode.MULTIPLAYERHOST){
 			
 			replayButtonObject.SetActive(false);
 			mainMenuButtonObject.SetActive(false);

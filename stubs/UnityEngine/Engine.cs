@@ -243,6 +243,17 @@ namespace UnityEngine {
 			Step();
 		}
 
+		// A one-finger drag from a screen point by a delta: Began, Moved, Ended, a frame each.
+		public static void Drag(Vector2 screenPos, Vector2 delta) {
+			Input.current = new[] { new Touch { position = screenPos, phase = TouchPhase.Began } };
+			Step();
+			Input.current = new[] { new Touch { position = screenPos + delta, deltaPosition = delta, deltaTime = FrameTime, phase = TouchPhase.Moved } };
+			Step();
+			Input.current = new[] { new Touch { position = screenPos + delta, phase = TouchPhase.Ended } };
+			Step();
+			Input.current = new Touch[0];
+		}
+
 		public static void KeyDown(KeyCode key) {
 			Input.pending.Add(new Input.HostEvent { kind = 2, key = key });
 		}

@@ -46,11 +46,14 @@ namespace UnityEngine {
 		internal static string typed = string.Empty;
 
 		public static Vector3 mousePosition { get; private set; }
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
+		// The host's one finger this frame (Engine.Drag), or none.
+		internal static Touch[] current = new Touch[0];
+
+		public static int touchCount { get { return current.Length; } }
+		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 
 		public static Touch GetTouch(int index) {
-			return new Touch();
+			return current[index];
 		}
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
@@ -62,6 +65,7 @@ namespace UnityEngine {
 			pending.Clear();
 			EndFrame();
 			held = false;
+			current = new Touch[0];
 			mousePosition = Vector3.zero;
 		}
 
