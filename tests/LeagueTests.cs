@@ -38,7 +38,7 @@ public class LeagueTests {
 	}
 
 	/// <summary>The open group challenge of that name, empty (a part-filled one is filled first).</summary>
-	static string FreshChallenge(string name, string asker) {
+	internal static string FreshChallenge(string name, string asker) {
 		for (IDictionary g = Challenge(name, asker); ; g = Challenge(name, asker)) {
 			if (g["current"].ToString() == "0") {
 				return g["id"].ToString();
@@ -123,6 +123,12 @@ public class LeagueTests {
 			Assert.DoesNotContain(low, Game.Texts());
 			game.Do("click TRLeaderboardButton");
 			Assert.NotNull(Game.Active("LBScreen"));
+			// Another player logged in sees his own opponents.
+			game.Do("click MNSettingsButton", "click STLogoutButton");
+			game.LogIn(low);
+			game.Do("click HMTournamentButton");
+			Assert.Contains(high, Game.Texts());
+			Assert.DoesNotContain(low, Game.Texts());
 		}
 	}
 
@@ -191,7 +197,9 @@ public class LeagueTests {
 			Assert.NotNull(Game.Active("SFScreen"));
 			game.Do("click SFFriendsButton");
 			Assert.NotNull(Game.Active("FRScreen"));
-			game.Do("click HomeButton", "click HMTournamentButton", "click TRSearchFriendButton");
+			game.Do("click HomeButton", "click HMTournamentButton", "click TRSearchFriendButton", "click SFSearchButton");
+			Tap(game, other);
+			game.Do("click VSBackButton");
 			Assert.Null(Game.Active("SFFriendsButton"));
 			game.Do("click SFTournamentButton");
 			Assert.NotNull(Game.Active("TRScreen"));
@@ -248,6 +256,10 @@ public class LeagueTests {
 			Assert.Equal(accepted, Game.PL.pvpGameID);
 			Assert.Contains("\"current\":2", Game.Api("/api/user/history", null, b));
 			Assert.Equal("80", Gems(meId, me));
+			// Played to the knock-out, back through the league: no longer listed.
+			game.Do("wait 15", "click PocketLeagueButtonGameOver", "click WLCloseButton", "click HMIncomingButton");
+			Assert.NotNull(Game.Active("INScreen"));
+			Assert.DoesNotContain(b, Game.Texts());
 		}
 	}
 
@@ -273,6 +285,12 @@ public class LeagueTests {
 			game.Do("click VSBackButton");
 			Tap(game, "HEAD TO HEAD");
 			Assert.Equal(new[] { "150 PTS", "2", "HEAD TO HEAD", "(2/2)" }, Game.Texts().Skip(3).Take(4));
+			Assert.Null(Game.Active("VSAddDeleteFriendButton"));
+			// Versus for another opponent shows again what the group result hid.
+			game.Do("click VSBackButton");
+			Tap(game, other);
+			Assert.NotNull(Game.Active("VSAddDeleteFriendButton"));
+			Assert.NotNull(Game.Active("VSVersus"));
 		}
 	}
 
@@ -309,6 +327,13 @@ public class LeagueTests {
 			game.LogIn(me);
 			game.Do("click HMStockButton");
 			Assert.Equal(new[] { "COINS", "500", "Gold", "70" }, Game.Texts());
+			// A member's stock has seven rows: his gems, the last, show after a drag up.
+			game.Do("click MNSettingsButton", "click STLogoutButton", "click GHVIPButton", "click UserIDTextField", "type " + me,
+				"click PasswordTextField", "type secret", "click LoginButton", "click HMStockButton");
+			Assert.DoesNotContain("Gem 1", Game.Texts());
+			game.Do("drag 960 800 0 -100");
+			List<string> texts = Game.Texts();
+			Assert.Equal("70", texts[texts.IndexOf("Gem 1") + 1]);
 		}
 	}
 

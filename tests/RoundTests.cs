@@ -150,6 +150,11 @@ public class RoundTests {
 			// A guest has no remembered login: the league opens at its Login screen.
 			Assert.NotNull(Game.Active("LoginButton"));
 			Assert.Contains("Nickname:", Game.Texts());
+			// Closing the league leaves the round for the menu scene.
+			game.Do("click LGBackButton");
+			Assert.Equal(Scenes.MenuScene, Application.loadedLevelName);
+			Assert.NotNull(Game.Active("GHGuestButton"));
+			Assert.Null(Game.Active("Player"));
 		}
 	}
 
@@ -218,6 +223,27 @@ public class RoundTests {
 			game.Do("click WLCloseButton");
 			Assert.NotNull(Game.Active("HMScreen"));
 			Assert.NotNull(Game.Active("HMPracticeButton"));
+		}
+	}
+
+	[Fact]
+	public void Job18_GroupRoundGameOverButtonShowsTheGroupResultAndCloseGoesHome() {
+		using (Game game = new Game()) {
+			string me = Game.NewName("gr");
+			Game.Register(me);
+			LeagueTests.FreshChallenge("HEAD TO HEAD", me);
+			game.LogIn(me);
+			game.Do("click HMGroupChallengeButton");
+			game.Do("tap " + Game.At("HEAD TO HEAD"), "click GCStartButton");
+			Assert.Equal(PLManager.PLGameMode.GROUP_CHALLENGE_MODE, Game.PL.plGameMode);
+			Until(game, 30, Results);
+			Assert.Null(Game.Active("ReplayButton"));
+			game.Do("click PocketLeagueButtonGameOver");
+			Assert.Equal("WinLoseChallenge", Game.Active("VSScreen").GetComponent<VSScreen>().gameType);
+			Assert.Contains(Text("ResultScore").Substring("score: ".Length) + " PTS", Game.Texts());
+			Assert.Contains("(1/2)", Game.Texts());
+			game.Do("click WLCloseButton");
+			Assert.NotNull(Game.Active("HMScreen"));
 		}
 	}
 
