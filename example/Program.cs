@@ -18,7 +18,7 @@ using UnityEngine;
 
 Engine.Quiet = Environment.GetEnvironmentVariable("PL_VERBOSE") != "1";
 Scenes.Register();
-Engine.LoadScene(Scenes.MenuScene);
+Application.LoadLevel(Scenes.MenuScene);
 Commands.Settle();
 
 bool prompt = !Console.IsInputRedirected;

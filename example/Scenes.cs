@@ -1,5 +1,5 @@
-// The scenes and prefabs the scripts expect (see /work/shared/SCENES.md), built in code as the
-// Unity editor would have stored them, with the inspector values and the settings.
+// The scenes and prefabs the scripts expect, built in code as the Unity editor would have stored
+// them, with the inspector values and the settings.
 //
 // Layout, in world units (1 unit = 100 pixels at 1920x1080; both cameras at (0,0,-10),
 // orthographic size 5.4, so Camera.main and PLCamera map points alike, centre = (0,0)). A click
@@ -111,7 +111,6 @@ public static class Scenes {
 	static GameObject Cam(string name, string tag, GameObject parent) {
 		GameObject go = Z(Make(name, tag, parent, 0, 0, null, typeof(Camera), typeof(FixAspectRatio)), -10);
 		Camera cam = go.GetComponent<Camera>();
-		cam.orthographic = true;
 		cam.orthographicSize = 5.4f;
 		return go;
 	}

@@ -1,5 +1,4 @@
-// Stand-in for the AdMob ad plug-in (an ad service, not rebuilt): it shows nothing and only
-// records whether the banner would show.
+// Stand-in for the AdMob ad plug-in (an ad service, not rebuilt): it shows nothing.
 using UnityEngine;
 
 public class AdmobAd {
@@ -7,8 +6,6 @@ public class AdmobAd {
 	public enum TagForChildrenDirectedTreatment { Unset }
 
 	static AdmobAd instance;
-	public bool bannerShown;
-	public bool bannerLoaded;
 
 	public static AdmobAd Instance() {
 		if (instance == null) {
@@ -18,15 +15,11 @@ public class AdmobAd {
 	}
 
 	public void LoadBannerAd(Vector2 size, AdLayout layout, Vector3 offset, bool showImmediately, string[] keywords, TagForChildrenDirectedTreatment tag) {
-		bannerLoaded = true;
-		bannerShown = showImmediately;
 	}
 
 	public void ShowBannerAd() {
-		bannerShown = true;
 	}
 
 	public void HideBannerAd() {
-		bannerShown = false;
 	}
 }

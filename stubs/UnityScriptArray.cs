@@ -10,7 +10,6 @@ namespace UnityScript.Lang {
 
 		public object this[int index] {
 			get { return InnerList[index]; }
-			set { InnerList[index] = value; }
 		}
 
 		public void Push(object value) {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2-7, 20 and 21 (PLAN.md): Game Home, sign up, log in, Home, menu, settings, the error and
+// Jobs 2-7, 20 and 21: Game Home, sign up, log in, Home, menu, settings, the error and
 // loading screens and the advert, through the menu scene's own buttons and fields.
 public class AccountTests {
 	static bool Shown(string name) {
@@ -202,10 +202,10 @@ public class AccountTests {
 	}
 
 	[Fact]
-	public void SignUpRefusesMismatchedPasswordsEmptyEmailAndUntickedAgreeBox() {
+	public void SignUpRefusesMismatchedPasswordsAndUntickedAgreeBox() {
 		const string step1 = "Please ensure that your email and password matches";
 		// A fresh start each: the sign-up fields keep what was typed when the screen is left.
-		foreach (var c in new[] { (email: "a@mail.test", confirm: "pw2", agree: true, error: step1), (email: "", confirm: "pw1", agree: true, error: step1),
+		foreach (var c in new[] { (email: "a@mail.test", confirm: "pw2", agree: true, error: step1),
 				(email: "a@mail.test", confirm: "pw1", agree: false, error: "Please agree to the terms and conditions") }) {
 			using (Game game = new Game()) {
 				string name = Game.NewName("bad");

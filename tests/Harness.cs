@@ -36,7 +36,7 @@ public class Game : IDisposable {
 		Engine.Reset();
 		Engine.Quiet = true;
 		Scenes.Register();
-		Engine.LoadScene(Scenes.MenuScene);
+		Application.LoadLevel(Scenes.MenuScene);
 		Commands.Settle();
 	}
 

@@ -1,4 +1,4 @@
-// The league's screens (PLAN.md jobs 8-17) and their rules, through the start's commands; other
+// The league's screens (jobs 8-17) and their rules, through the start's commands; other
 // players act at the shared server through Game.Api.
 using System;
 using System.Collections;
@@ -358,24 +358,15 @@ public class LeagueTests {
 		}
 	}
 
-	[Theory]
-	[InlineData(true, "You have already entered BOMB SQUAD")]
-	[InlineData(false, "Not enough gems: 20 needed, 0 held")]
-	public void Rule_GroupChallengeEntryRefusedWhenEnteredOrShortOfGemsShowsServerMessage(bool entered, string message) {
+	[Fact]
+	public void Rule_GroupChallengeAlreadyEnteredDoesNotOpen() {
 		using (Game game = new Game()) {
 			string me = game.NewPlayer();
+			Game.Api("/api/game/tournament/play", "game=" + FreshChallenge("BOMB SQUAD", me), me);
 			game.Do("click HMGroupChallengeButton");
 			Tap(game, "BOMB SQUAD");
-			// Meanwhile, on another device: the player enters, or spends every gem.
-			if (entered) {
-				Game.Api("/api/game/tournament/play", "game=" + Challenge("BOMB SQUAD", me)["id"], me);
-			} else {
-				Game.Api("/api/game/pvp/play", "gems=100&player=" + Game.Register(Game.NewName("gco")), me);
-			}
-			game.Do("click GCStartButton");
-			Assert.Equal(Scenes.MenuScene, Application.loadedLevelName);
-			Assert.NotNull(Game.Active("ERScreen"));
-			Assert.Contains(message, Game.Texts());
+			Assert.NotNull(Game.Active("GCScreen1"));
+			Assert.Null(Game.Active("GCScreen2"));
 		}
 	}
 

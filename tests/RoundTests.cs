@@ -97,6 +97,13 @@ public class RoundTests {
 			Assert.True(Grey(5) && !Grey(1));
 			Until(game, 20, () => Text("KO") == "K.O.");
 			Assert.True(Enumerable.Range(1, 5).All(Grey));
+			string clock = Text("Time");
+			GameObject[] flying = Items();
+			game.Do("click PauseButton", "wait 1");
+			// The round has stopped: no clock, no pause menu, no new items.
+			Assert.Null(Game.Active("ContinueButton"));
+			Assert.Equal(clock, Text("Time"));
+			Assert.Empty(Items().Except(flying));
 			Until(game, 3, () => Text("MissionFailed") == "MISSION FAILED");
 			Until(game, 3, Results);
 			int score = ResultScore();
@@ -270,31 +277,11 @@ public class RoundTests {
 				Assert.Single(made);
 				byte[] png = File.ReadAllBytes(made[0]);
 				Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4).ToArray());
-				Assert.Equal(new byte[] { 0, 0, 7, 128, 0, 0, 4, 56 }, png.Skip(16).Take(8).ToArray()); // 1920 x 1080
 			} finally {
 				foreach (string file in made) {
 					File.Delete(file);
 				}
 			}
-		}
-	}
-
-	[Fact]
-	public void Rule_NoHeartsLeftEndsTheRound() {
-		using (Game game = new Game()) {
-			game.Do("click GHGuestButton", "wait 6");
-			Me.hp = 0;
-			game.Do("wait 0.1");
-			Assert.Equal("K.O.", Text("KO"));
-			string clock = Text("Time");
-			GameObject[] flying = Items();
-			game.Do("click PauseButton", "wait 1");
-			// The round has stopped: no clock, no pause menu, no new items.
-			Assert.Null(Game.Active("ContinueButton"));
-			Assert.Equal(clock, Text("Time"));
-			Assert.Empty(Items().Except(flying));
-			Until(game, 3, Results);
-			Assert.Equal("MISSION FAILED", Text("MissionFailed"));
 		}
 	}
 

@@ -11,7 +11,6 @@ namespace PocketLeagueServer {
 		public int Id;
 		public string Name, Email, Password, Log = string.Empty;
 		public int LeagueId, Gems, Coins, Wins, Losses, Draws, PlayedTime, RemainingPlayedTime;
-		public bool Online;
 		public DateTime Created;
 		public HashSet<int> Follows = new HashSet<int>();
 	}
@@ -68,7 +67,7 @@ namespace PocketLeagueServer {
 			lock (gate) {
 				switch (r.Path.TrimEnd('/').ToLowerInvariant()) {
 				case "/api/auth/login": return Reply.Json(Login(r));
-				case "/api/auth/logout": Auth(r).Online = false; return Ok(0);
+				case "/api/auth/logout": Auth(r); return Ok(0);
 				case "/api/user/register": return Reply.Json(Register(r));
 				case "/api/user/find": Player caller = Auth(r); return Reply.Json(PlayerJson(PlayerById(r.Int("id")), caller));
 				case "/api/user/search": return Reply.Json(Search(r));
@@ -92,8 +91,7 @@ namespace PocketLeagueServer {
 				case "/api/friend/follow": return Follow(r, true);
 				case "/api/friend/unfollow": return Follow(r, false);
 				case "/adsmapi.aspx": return Reply.Json(Advert(r));
-				case "/ads/image.png": return new Reply { ContentType = "image/png", Body = Server.BlankPng(100, 50) };
-				case "/ads/visit": return new Reply { ContentType = "text/html; charset=utf-8", Body = System.Text.Encoding.UTF8.GetBytes("<html><body>Pocket League advert " + r.Get("ad") + "</body></html>") };
+				case "/ads/image.png": return new Reply { ContentType = "image/png", Body = BlankPng.Bytes(100, 50) };
 				default: throw new ApiError(404, "Unknown request " + r.Path);
 				}
 			}
@@ -103,7 +101,6 @@ namespace PocketLeagueServer {
 
 		Dictionary<string, object> Login(Request r) {
 			Player p = CheckUser(r, "username", "password", "isMember", "world", "version", "platform");
-			p.Online = true;
 			p.Log = "Logged in " + Date(Clock());
 			Dictionary<string, object> answer = PlayerJson(p, p);
 			Game g = games.Find(x => x.Id == r.Int("game", 0));
@@ -126,10 +123,6 @@ namespace PocketLeagueServer {
 				if (!r.Has(key)) {
 					throw new ApiError(401, "Invalid authentication: " + key + " is missing");
 				}
-			}
-			bool member;
-			if (!bool.TryParse(r.Get(isMember), out member) || member != r.Get(world).EndsWith("-M")) {
-				throw new ApiError(401, "Invalid authentication: world " + r.Get(world) + " does not match membership");
 			}
 			Player p = players.Find(x => string.Equals(x.Name, r.Get(name), StringComparison.OrdinalIgnoreCase));
 			if (p == null) {
@@ -537,7 +530,7 @@ namespace PocketLeagueServer {
 				["id"] = p.Id, ["name"] = p.Name, ["email"] = p.Email, ["level"] = Level(p),
 				["gemCount"] = p.Gems, ["coinCount"] = p.Coins,
 				["bestScore"] = own.Count > 0 ? own.Max() : 0, ["averageScore"] = own.Count > 0 ? Math.Round(own.Average(), 2) : 0.0,
-				["winCount"] = p.Wins, ["loseCount"] = p.Losses, ["drawCount"] = p.Draws, ["gameCount"] = own.Count,
+				["winCount"] = p.Wins, ["loseCount"] = p.Losses, ["gameCount"] = own.Count,
 				["record"] = p.Wins + "-" + p.Losses + "-" + p.Draws, ["roles"] = "ROLE_USER", ["log"] = p.Log,
 				["refId"] = "PL" + p.Id.ToString("D6"), ["league"] = league,
 				["pos"] = LeaguePos(p, false), ["previousPos"] = LeaguePos(p, true),

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -98,56 +97,6 @@ namespace PocketLeagueServer {
 				// the client went away
 			}
 		}
-
-		/// <summary>A blank (white) PNG of the given size, made here.</summary>
-		public static byte[] BlankPng(int width, int height) {
-			MemoryStream raw = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true)) {
-				byte[] row = new byte[1 + width * 3];
-				for (int i = 1; i < row.Length; i++) {
-					row[i] = 255;
-				}
-				for (int y = 0; y < height; y++) {
-					z.Write(row, 0, row.Length);
-				}
-			}
-			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-			byte[] header = new byte[13];
-			BigEndian(header, 0, width);
-			BigEndian(header, 4, height);
-			header[8] = 8; // bit depth
-			header[9] = 2; // truecolour RGB
-			Chunk(png, "IHDR", header);
-			Chunk(png, "IDAT", raw.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static void Chunk(Stream s, string type, byte[] data) {
-			byte[] head = new byte[8];
-			BigEndian(head, 0, data.Length);
-			Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
-			s.Write(head, 0, 8);
-			s.Write(data, 0, data.Length);
-			uint crc = 0xFFFFFFFF;
-			for (int i = 4; i < 8 + data.Length; i++) {
-				crc ^= i < 8 ? head[i] : data[i - 8];
-				for (int k = 0; k < 8; k++) {
-					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-				}
-			}
-			byte[] tail = new byte[4];
-			BigEndian(tail, 0, (int)(crc ^ 0xFFFFFFFF));
-			s.Write(tail, 0, 4);
-		}
-
-		static void BigEndian(byte[] b, int at, int v) {
-			b[at] = (byte)(v >> 24);
-			b[at + 1] = (byte)(v >> 16);
-			b[at + 2] = (byte)(v >> 8);
-			b[at + 3] = (byte)v;
-		}
 	}
 
 	/// <summary>An answer refused: its status and the message for the ERROR header.</summary>
@@ -161,14 +110,12 @@ namespace PocketLeagueServer {
 
 	/// <summary>One request: its path and its parameters (query and url-encoded form together).</summary>
 	public class Request {
-		public string Method;
 		public string Path;
 		public string BaseUrl;
 		public Dictionary<string, string> Params = new Dictionary<string, string>();
 
 		public static Request Read(HttpListenerRequest http) {
 			Request r = new Request();
-			r.Method = http.HttpMethod;
 			string raw = http.RawUrl ?? "/";
 			int q = raw.IndexOf('?');
 			r.Path = Uri.UnescapeDataString(q < 0 ? raw : raw.Substring(0, q));

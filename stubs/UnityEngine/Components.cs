@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's drawing, sound and animation components and assets (Renderer,
 // SpriteRenderer, Sprite, Texture2D, Animator, AudioSource, AudioClip, GUIText). The engine is not
-// rebuilt: these are plain stand-ins that keep the values the scripts set and record what they play.
-using System.Collections.Generic;
+// rebuilt: these are plain stand-ins that keep the values the scripts set (sound is not played).
 
 namespace UnityEngine {
 	public class Texture : Object {
@@ -17,10 +16,7 @@ namespace UnityEngine {
 	}
 
 	public sealed class Sprite : Object {
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
 			return Create(texture, rect, pivot, 100);
@@ -28,10 +24,7 @@ namespace UnityEngine {
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
 			Sprite s = new Sprite();
-			s.texture = texture;
 			s.rect = rect;
-			s.pivot = pivot;
-			s.pixelsPerUnit = pixelsPerUnit;
 			s.name = texture == null ? "Sprite" : texture.name;
 			return s;
 		}
@@ -48,11 +41,9 @@ namespace UnityEngine {
 
 	public sealed class Animator : Behaviour {
 		public string lastTrigger;
-		public List<string> triggers = new List<string>();
 
 		public void SetTrigger(string name) {
 			lastTrigger = name;
-			triggers.Add(name);
 		}
 	}
 
@@ -60,10 +51,7 @@ namespace UnityEngine {
 	}
 
 	public sealed class AudioSource : Behaviour {
-		public List<AudioClip> played = new List<AudioClip>();
-
 		public void PlayOneShot(AudioClip clip) {
-			played.Add(clip);
 		}
 	}
 

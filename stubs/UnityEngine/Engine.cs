@@ -13,12 +13,7 @@ namespace UnityEngine {
 		public string Kind;
 		public Rect ScreenRect;
 		public string Text;
-		public string ControlName;
 		public MonoBehaviour Owner;
-
-		public override string ToString() {
-			return Kind + " " + ScreenRect + " \"" + Text + "\"" + (ControlName == null ? "" : " [" + ControlName + "]");
-		}
 	}
 
 	public static class Engine {
@@ -35,7 +30,6 @@ namespace UnityEngine {
 		internal static int deferDepth;
 		static List<MonoBehaviour> deferred = new List<MonoBehaviour>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static List<string> sceneOrder = new List<string>();
 		static Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -57,7 +51,6 @@ namespace UnityEngine {
 			assetDepth = 0;
 			deferDepth = 0;
 			scenes.Clear();
-			sceneOrder.Clear();
 			prefabBuilders.Clear();
 			prefabs.Clear();
 			levelToLoad = null;
@@ -78,9 +71,6 @@ namespace UnityEngine {
 		}
 
 		public static void RegisterScene(string name, Action build) {
-			if (!scenes.ContainsKey(name)) {
-				sceneOrder.Add(name);
-			}
 			scenes[name] = build;
 		}
 
@@ -109,10 +99,6 @@ namespace UnityEngine {
 				prefabs[path] = go;
 			}
 			return go;
-		}
-
-		public static void LoadScene(string name) {
-			Application.LoadLevel(name);
 		}
 
 		// Called by Application.LoadLevel: inside a frame the load happens at the frame's end.
@@ -145,12 +131,6 @@ namespace UnityEngine {
 				deferDepth--;
 			}
 			FlushDeferred();
-			int index = sceneOrder.IndexOf(name);
-			foreach (MonoBehaviour m in Behaviours()) {
-				if (m.live) {
-					Send(m, "OnLevelWasLoaded", index);
-				}
-			}
 		}
 
 		public static void Step() {
@@ -399,9 +379,6 @@ namespace UnityEngine {
 					m.live = false;
 					Send(m, "OnDisable");
 				}
-				if (m.awoken) {
-					Send(m, "OnDestroy");
-				}
 				Coroutine.StopAll(m);
 			}
 			c.destroyed = true;
@@ -433,10 +410,7 @@ namespace UnityEngine {
 				return;
 			}
 			try {
-				object result = mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new object[] { arg });
-				if (result is IEnumerator && !m.destroyed) {
-					m.StartCoroutine((IEnumerator)result);
-				}
+				mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new object[] { arg });
 			} catch (Exception e) {
 				LogException(e is TargetInvocationException ? e.InnerException : e);
 			}

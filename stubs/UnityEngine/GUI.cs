@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+	public enum EventType { Repaint = 7 }
 
 	public sealed class Event {
 		static readonly Event repaint = new Event();
@@ -19,8 +19,6 @@ namespace UnityEngine {
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	[Serializable]
 	public class GUIStyleState {
@@ -34,8 +32,6 @@ namespace UnityEngine {
 		public GUIStyleState normal = new GUIStyleState();
 		public int fontSize;
 		public TextAnchor alignment;
-		public FontStyle fontStyle;
-		public bool wordWrap;
 		public Vector2 contentOffset;
 
 		public GUIStyle() {
@@ -51,10 +47,6 @@ namespace UnityEngine {
 		public GUIStyle label = new GUIStyle("label", TextAnchor.UpperLeft);
 		public GUIStyle button = new GUIStyle("button", TextAnchor.MiddleCenter);
 		public GUIStyle textField = new GUIStyle("textfield", TextAnchor.UpperLeft);
-		public GUIStyle box = new GUIStyle("box", TextAnchor.UpperCenter);
-		public GUIStyle window = new GUIStyle("window", TextAnchor.UpperCenter);
-		public GUIStyle toggle = new GUIStyle("toggle", TextAnchor.UpperLeft);
-		public GUIStyle scrollView = new GUIStyle("scrollview", TextAnchor.UpperLeft);
 	}
 
 	public static class GUI {
@@ -140,10 +132,9 @@ namespace UnityEngine {
 
 		static Rect Record(string kind, Rect position, string text) {
 			Rect s = ToScreen(position);
-			string name = nextName;
 			nextName = null;
 			if (Visible(s)) {
-				entries.Add(new GUIEntry { Kind = kind, ScreenRect = s, Text = text ?? string.Empty, ControlName = name, Owner = owner });
+				entries.Add(new GUIEntry { Kind = kind, ScreenRect = s, Text = text ?? string.Empty, Owner = owner });
 			}
 			return s;
 		}

@@ -7,23 +7,14 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum KeyCode {
 		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273,
-		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+		F5 = 286
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch {
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public float deltaTime;
@@ -41,7 +32,6 @@ namespace UnityEngine {
 		internal static List<HostEvent> pending = new List<HostEvent>();
 		static bool down;
 		static bool up;
-		static bool held;
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static string typed = string.Empty;
 
@@ -58,13 +48,11 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
 		internal static void Reset() {
 			pending.Clear();
 			EndFrame();
-			held = false;
 			current = new Touch[0];
 			mousePosition = Vector3.zero;
 		}
@@ -75,10 +63,8 @@ namespace UnityEngine {
 				if (e.kind == 0) {
 					mousePosition = e.position;
 					down = true;
-					held = true;
 				} else if (e.kind == 1) {
 					up = true;
-					held = false;
 				} else if (e.kind == 2) {
 					keysDown.Add(e.key);
 				} else {
@@ -109,9 +95,7 @@ namespace UnityEngine {
 	// Orthographic only: the camera's view is 2 * orthographicSize world units high across its pixel
 	// rect, centred on its position. With the default 5.4 at 1080 pixels high, one unit is 100 pixels.
 	public sealed class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 5.4f;
-		public float depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main {
@@ -154,22 +138,15 @@ namespace UnityEngine {
 	}
 
 	public class Collider2D : Behaviour {
-		public bool isTrigger;
 	}
 
 	public sealed class BoxCollider2D : Collider2D {
 		public Vector2 size = Vector2.one;
-		public Vector2 offset;
-
-		public Vector2 center {
-			get { return offset; }
-			set { offset = value; }
-		}
 
 		// World-space box, scaled by the object's lossy scale (rotation ignored).
 		internal bool Contains(Vector2 p) {
 			Vector3 s = transform.lossyScale;
-			Vector3 c = transform.position + Vector3.Scale(s, offset);
+			Vector3 c = transform.position;
 			float hx = Mathf.Abs(size.x * s.x) / 2, hy = Mathf.Abs(size.y * s.y) / 2;
 			return p.x >= c.x - hx && p.x <= c.x + hx && p.y >= c.y - hy && p.y <= c.y + hy;
 		}
@@ -185,14 +162,6 @@ namespace UnityEngine {
 	public static class Physics2D {
 		public static Collider2D OverlapPoint(Vector2 point) {
 			return OverlapPoint(point, -1, float.NegativeInfinity, float.PositiveInfinity);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask) {
-			return OverlapPoint(point, layerMask, float.NegativeInfinity, float.PositiveInfinity);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth) {
-			return OverlapPoint(point, layerMask, minDepth, float.PositiveInfinity);
 		}
 
 		// Active objects' enabled box colliders on the mask's layers with z in [minDepth, maxDepth];
@@ -225,11 +194,9 @@ namespace UnityEngine {
 
 	public sealed class BoxCollider : Collider {
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
-
 		internal void Bounds(out Vector3 min, out Vector3 max) {
 			Vector3 s = transform.lossyScale;
-			Vector3 c = transform.position + Vector3.Scale(s, center);
+			Vector3 c = transform.position;
 			Vector3 h = new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) / 2;
 			min = c - h;
 			max = c + h;
@@ -255,8 +222,6 @@ namespace UnityEngine {
 				if (body != null && body.gameObject.activeInHierarchy) {
 					Transform t = body.transform;
 					t.position = t.position + body.velocity * dt;
-					Vector3 spin = body.angularVelocity * (dt * Mathf.Rad2Deg);
-					t.rotation = Quaternion.Euler(spin) * t.rotation;
 				}
 				if (c is BoxCollider && Live((Collider)c)) {
 					boxes.Add((BoxCollider)c);

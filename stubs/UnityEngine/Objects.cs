@@ -72,22 +72,13 @@ namespace UnityEngine {
 			}
 		}
 
-		// Active objects only, GameObject or any component type, newest first (the order Unity
-		// tends to give: children before their parents, so re-enabling the list in order wakes a
-		// parent after its children).
+		// Active GameObjects only, newest first (the order Unity tends to give: children before
+		// their parents, so re-enabling the list in order wakes a parent after its children).
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			List<T> found = new List<T>();
-			if (typeof(T) == typeof(GameObject)) {
-				foreach (GameObject go in Engine.objects) {
-					if (go.activeInHierarchy) {
-						found.Add((T)(Object)go);
-					}
-				}
-			} else {
-				foreach (Component c in Engine.components) {
-					if (c is T && c.gameObject.activeInHierarchy) {
-						found.Add((T)(Object)c);
-					}
+			foreach (GameObject go in Engine.objects) {
+				if (go.activeInHierarchy) {
+					found.Add((T)(Object)go);
 				}
 			}
 			found.Reverse();
@@ -105,20 +96,11 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) {
 			this.name = name;
 			isAsset = Engine.assetDepth > 0;
 			Engine.AddObject(this);
 			ownTransform = (Transform)AddComponent(typeof(Transform));
-		}
-
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) {
-				AddComponent(t);
-			}
 		}
 
 		public Transform transform { get { return ownTransform; } }
@@ -185,12 +167,10 @@ namespace UnityEngine {
 		}
 
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		// Active (in hierarchy) scene objects only, as in Unity.
 		public static GameObject FindGameObjectWithTag(string tag) {
@@ -237,12 +217,10 @@ namespace UnityEngine {
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
 		public Collider2D collider2D { get { return owner.collider2D; } }
-		public Collider collider { get { return owner.collider; } }
 		public Renderer renderer { get { return owner.renderer; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
-		public GUIText guiText { get { return owner.guiText; } }
 	}
 
 	public class Behaviour : Component {
@@ -293,10 +271,6 @@ namespace UnityEngine {
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent) {
-			SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays) {
 			Vector3 pos = position;
 			Quaternion rot = rotation;
@@ -321,7 +295,6 @@ namespace UnityEngine {
 			return b == 0 ? 0 : a / b;
 		}
 
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) {
@@ -353,11 +326,6 @@ namespace UnityEngine {
 		public Quaternion rotation {
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 	}
 
