@@ -102,9 +102,9 @@ public class Game : IDisposable {
 		return response.Content.ReadAsStringAsync().Result;
 	}
 
-	/// <summary>Logs in through the Game Home and Login screens.</summary>
-	public void LogIn(string name, string password = "secret", bool remember = false) {
-		Do("click GHUserLoginButton", "click UserIDTextField", "type " + name, "click PasswordTextField", "type " + password);
+	/// <summary>Logs in through the Game Home and Login screens (User or VIP login).</summary>
+	public void LogIn(string name, string password = "secret", bool remember = false, bool vip = false) {
+		Do(vip ? "click GHVIPButton" : "click GHUserLoginButton", "click UserIDTextField", "type " + name, "click PasswordTextField", "type " + password);
 		if (remember) {
 			Do("click RememberMe");
 		}

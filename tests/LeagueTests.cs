@@ -328,8 +328,9 @@ public class LeagueTests {
 			game.Do("click HMStockButton");
 			Assert.Equal(new[] { "COINS", "500", "Gold", "70" }, Game.Texts());
 			// A member's stock has seven rows: his gems, the last, show after a drag up.
-			game.Do("click MNSettingsButton", "click STLogoutButton", "click GHVIPButton", "click UserIDTextField", "type " + me,
-				"click PasswordTextField", "type secret", "click LoginButton", "click HMStockButton");
+			game.Do("click MNSettingsButton", "click STLogoutButton");
+			game.LogIn(me, vip: true);
+			game.Do("click HMStockButton");
 			Assert.DoesNotContain("Gem 1", Game.Texts());
 			game.Do("drag 960 800 0 -100");
 			List<string> texts = Game.Texts();
