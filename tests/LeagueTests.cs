@@ -113,6 +113,11 @@ public class LeagueTests {
 			Assert.True(Above(high, low), "name, descending");
 			game.Do("click TRFilterButtonPos");
 			Assert.True(Above(low, high), "position, descending");
+			// The name and position buttons sort from another order, whatever its direction.
+			game.Do("click TRUserButton");
+			Assert.True(Above(high, low), "name button, descending");
+			game.Do("click TRPOSButton");
+			Assert.True(Above(low, high), "position button, descending");
 			Tap(game, low);
 			Versus(low);
 			game.Do("click VSBackButton", "click TRSearchFriendButton");
@@ -215,6 +220,10 @@ public class LeagueTests {
 			Search(game, other);
 			Tap(game, other);
 			Assert.Equal(new[] { me, other, "10" }, Game.Texts().Where(s => s == me || s == other || s == "10"));
+			// The gem sprites are made once, not again on every frame.
+			Sprite gem = Game.Active("VSGuestGem").GetComponent<SpriteRenderer>().sprite;
+			game.Do("wait 1");
+			Assert.Same(gem, Game.Active("VSGuestGem").GetComponent<SpriteRenderer>().sprite);
 			game.Do("click VSAddDeleteFriendButton");
 			Assert.Contains(other, Game.Api("/api/friend/list", null, me));
 			game.Do("click VSAddDeleteFriendButton");
@@ -266,10 +275,11 @@ public class LeagueTests {
 	[Fact]
 	public void Job15_HistoryListsPastGamesSortsAndShowsOneOnOneAndGroupResults() {
 		using (Game game = new Game()) {
-			string me = Game.NewName("hs"), other = Game.NewName("hso");
+			string me = Game.NewName("hs"), other = Game.NewName("hso"), pending = Game.NewName("hsp");
 			Game.Register(me);
 			int otherId = Game.Register(other);
 			Pvp(me, other, otherId, 300, 100);
+			Game.Api("/api/game/pvp/play", "gems=10&player=" + Game.Register(pending), me);
 			string group = FreshChallenge("HEAD TO HEAD", me);
 			Game.Api("/api/game/tournament/play", "game=" + group, me);
 			Game.Api("/api/game/tournament/play", "game=" + group, other);
@@ -291,6 +301,12 @@ public class LeagueTests {
 			Tap(game, other);
 			Assert.NotNull(Game.Active("VSAddDeleteFriendButton"));
 			Assert.NotNull(Game.Active("VSVersus"));
+			// A pending game after a finished one shows no win or lose mark.
+			game.Do("click VSBackButton");
+			Tap(game, pending);
+			Assert.Contains("PENDING!", Game.Texts());
+			Assert.Null(Game.Active("VSHostStatus").GetComponent<SpriteRenderer>().sprite);
+			Assert.Null(Game.Active("VSGuestStatus").GetComponent<SpriteRenderer>().sprite);
 		}
 	}
 

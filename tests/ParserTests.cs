@@ -21,7 +21,7 @@ public class ParserTests {
 	[Fact]
 	public void PlayerRecordKeepsOptionalKeysAtDefaultsAndRoundsScores() {
 		PLPlayerDataObject.PLPlayerData p = PLPlayerDataObject.PLPlayerDataHelper.ParsePlayerDataJSON(
-			Player(3, "ann", 55, ",\"pos\":4,\"league\":\"Bronze\",\"remainingHours\":2,\"playedTime\":30"));
+			Player(3, "ann", 55, ",\"pos\":4,\"league\":\"Bronze\",\"remainingHours\":2,\"playedTime\":30,\"drawCount\":1"));
 		Assert.Equal(3, p.id);
 		Assert.True(p.isFriend);
 		Assert.Equal(49, p.averageScore);
@@ -29,6 +29,7 @@ public class ParserTests {
 		Assert.Equal(4, p.leaguePos);
 		Assert.Equal("Bronze", p.leagueName);
 		Assert.Equal(30, p.playedTime);
+		Assert.Equal(1, p.drawCount);
 		Assert.Equal(0, p.remainingMinutes);
 		Assert.Null(p.record);
 	}

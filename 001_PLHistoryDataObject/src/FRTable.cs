@@ -113,6 +113,12 @@ public class FRTable : MonoBehaviour {
 		// Finger released from row area:
 		} else if ((touch.phase == TouchPhase.Ended) && (selected > -1)  && touchInList) {
 			Debug.Log("Player selected row "+selected);
+		} else if (touch.phase == TouchPhase.Ended) {
+			// A release that moved 10 or more pixels in its last frame starts the inertia.
+			if (Mathf.Abs(touch.deltaPosition.y) >= 10) {
+				scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+			}
+			timeTouchPhaseEnded = Time.time;
 		}
 
 
@@ -208,12 +214,11 @@ public class FRTable : MonoBehaviour {
 		float y = Screen.height - touchPos.y;		// Flip Y
 		
 		y += scrollPosition.y;						// Add scroll position
-		y -= windowMargin.y;						// Remove window yMargin
+		y -= windowRect.y;						// Remove window y
 		y -= listMargin.y;							// Remove list yMargin
 
 		int row = (int)(y / rowSize.y);					// Get row number
-		// Can return numRows, which matches no drawn row.
-		row = Mathf.Min(row, numRows);					// Clamp to numRows
+		row = Mathf.Min(row, numRows - 1);					// Clamp to the last row
 		return row;
 	}
 	

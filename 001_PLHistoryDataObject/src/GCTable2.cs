@@ -110,6 +110,15 @@ public class GCTable2 : MonoBehaviour {
 			{   // touch selects the row it ended on
 				Debug.Log("Player selected row " + selected);
 			}
+			else if (touch.phase == TouchPhase.Ended)
+			{
+				// A release that moved 10 or more pixels in its last frame starts the inertia.
+				if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+				{
+					scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+				}
+				timeTouchPhaseEnded = Time.time;
+			}
 		}
 
 	}
@@ -202,10 +211,10 @@ public class GCTable2 : MonoBehaviour {
 		// a touch at y 680 is 400 from the top.
 		float yPos = Screen.height - touchPos.y; // touch y pos is measured bottom-to-top
 		yPos += scrollPosition.y;           // account for scrolling
-		yPos -= windowMargin.y;			    // account for the app window boundary (y)
+		yPos -= windowRect.y;			    // account for the app window boundary (y)
 		yPos -= listMargin.y;               // account for the list boundary
 		int row = (int)(yPos / rowSize.y);  // divide by row height to get the result
-		row = Mathf.Min(row, numRows);     // clamp the result to the right value since the list could be scrolled past the bottom
+		row = Mathf.Min(row, numRows - 1);     // clamp the result to the right value since the list could be scrolled past the bottom
 		return row;
 	}
 	

@@ -19,7 +19,8 @@ public class GUITextResize : MonoBehaviour {
 		yScale = (float)Screen.height / screenHeight;
 		
 		GUIText text = GetComponent<GUIText>();
-		float baseFontSize = text.fontSize;
+		// A GUIText left at the default size 0 takes fontRatio instead.
+		float baseFontSize = text.fontSize > 0 ? text.fontSize : fontRatio;
 		
 		// The shorter screen side is divided by the authored size, plus 10, e.g. 1080 / 27 + 10 =
 		// 50.

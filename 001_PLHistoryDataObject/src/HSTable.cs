@@ -121,6 +121,15 @@ public class HSTable : MonoBehaviour {
 		{
 			Debug.Log("Player selected row " + selected);
 		}
+		else if (touch.phase == TouchPhase.Ended)
+		{
+			// A release that moved 10 or more pixels in its last frame starts the inertia.
+			if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+			{
+				scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+			}
+			timeTouchPhaseEnded = Time.time;
+		}
 	}
 	
 	void OnGUI()
@@ -142,7 +151,7 @@ public class HSTable : MonoBehaviour {
 		
 			historyGames = plManager.historyGames;
 			// The row count is re-read on every GUI pass, so a re-sorted list shows up at once.
-			numRows = historyGames.Count;
+			numRows = historyGames != null ? historyGames.Count : 0;
 		
 			if(historyGames != null)
 			{
@@ -206,13 +215,13 @@ public class HSTable : MonoBehaviour {
 		// scroll is added and the margins are taken away.
 		float y = Screen.height - touchPos.y;
 		y += scrollPosition.y;
-		y -= windowMargin.y;
+		y -= windowRect.y;
 		y -= listMargin.y;
 		
 		// Whole rows passed. For example, a content y of 250 with rows 120 tall gives row 2.
 		int index = (int)(y / rowSize.y);
 		
-		index = Mathf.Min(index, numRows);
+		index = Mathf.Min(index, numRows - 1);
 		return index;
 	}
 	

@@ -114,6 +114,15 @@ public class INTable : MonoBehaviour {
 		{
 			Debug.Log("Player selected row " + selected);
 		}
+		else if (touch.phase == TouchPhase.Ended)
+		{
+			// A release that moved 10 or more pixels in its last frame starts the inertia.
+			if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+			{
+				scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+			}
+			timeTouchPhaseEnded = Time.time;
+		}
 	}
 	
 	void OnGUI()
@@ -134,7 +143,7 @@ public class INTable : MonoBehaviour {
 		
 		
 			incomingGames = plManager.incomingGames;
-			numRows = incomingGames.Count;
+			numRows = incomingGames != null ? incomingGames.Count : 0;
 		
 			if(incomingGames != null)
 			{
@@ -198,12 +207,12 @@ public class INTable : MonoBehaviour {
 		// margins. For example, a content y of 250 with rows 120 tall is row 2.
 		float y = Screen.height - touchPos.y;
 		y += scrollPosition.y;
-		y -= windowMargin.y;
+		y -= windowRect.y;
 		y -= listMargin.y;
 		
 		int index = (int)(y / rowSize.y);
 		
-		index = Mathf.Min(index, numRows);
+		index = Mathf.Min(index, numRows - 1);
 		return index;
 	}
 	

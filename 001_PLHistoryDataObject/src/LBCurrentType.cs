@@ -66,7 +66,8 @@ public class LBCurrentType : MonoBehaviour {
 			if(collider2D == Physics2D.OverlapPoint(touchPos))
 			{
 				// Swaps between the period picker and the table. The league table is always closed
-				// on a tap.
+				// on a tap. The league button also closes the picker, so the flag is read from it.
+				isTypeFilter = LBTypeFilterGO.activeSelf;
 				EnableTypeButtons(!isTypeFilter);
 				
 				GameObject leagueTableGO = GameObject.FindGameObjectWithTag("LBLeagueTable");

@@ -40,9 +40,11 @@ public class LBLeagueButton : MonoBehaviour {
 		GUI.skin.label.normal.textColor = Color.black;
 		
 		// An invisible button over the label swaps between the league table and the leaderboard.
-		// The type picker is always closed.
+		// The type picker is always closed. A league row and the type button also hide the league
+		// table, so the flag is read from it first.
 		if(GUI.Button(PLScreenHelper.PLRect(1000f, 115f, 400f, 70f), string.Empty))
 		{
+			isLeagueTable = lbLeagueTable.activeSelf;
 			lbLeagueTable.SetActive(!isLeagueTable);
 			
 			lbTable.SetActive(isLeagueTable);

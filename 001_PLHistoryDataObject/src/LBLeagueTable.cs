@@ -83,6 +83,15 @@ public class LBLeagueTable : MonoBehaviour
             {
                 Debug.Log("Player selected row " + selected);
             }
+            else if (touch.phase == TouchPhase.Ended)
+            {
+                // A release that moved 10 or more pixels in its last frame starts the inertia.
+                if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+                {
+                    scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+                }
+                timeTouchPhaseEnded = Time.time;
+            }
         } else
         {
             // "Cancel" any row selection
@@ -128,7 +137,7 @@ public class LBLeagueTable : MonoBehaviour
             // The list is re-read on every GUI pass so the table follows the manager's current
             // leagues, and numRows tracks its count.
             leagues = plManager.leagues;
-            numRows = leagues.Count;
+            numRows = leagues != null ? leagues.Count : 0;
 
             // Create the scrolling GUI window components
             if (leagues != null)
@@ -200,12 +209,12 @@ public class LBLeagueTable : MonoBehaviour
         // and 10 give 190, and 190 / 90 is row 2.
         float listPos = Screen.height - touchPos.y;
         listPos += scrollPosition.y;
-        listPos -= windowMargin.y;
+        listPos -= windowRect.y;
         listPos -= listMargin.y;
 
         // The int cast truncates toward zero, so a position between -90 and 0 also maps to row 0.
         int row = (int)(listPos / rowSize.y);
-        row = Mathf.Min(row, numRows);
+        row = Mathf.Min(row, numRows - 1);
 
         return row;
     }

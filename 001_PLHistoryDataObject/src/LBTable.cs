@@ -89,6 +89,15 @@ public class LBTable : MonoBehaviour
             {
                 Debug.Log("Player selected row " + selected);
             }
+            else if (touch.phase == TouchPhase.Ended)
+            {
+                // A release that moved 10 or more pixels in its last frame starts the inertia.
+                if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+                {
+                    scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+                }
+                timeTouchPhaseEnded = Time.time;
+            }
         } else
         {
             // "Cancel" any row selection
@@ -138,7 +147,7 @@ public class LBTable : MonoBehaviour
             // Re-read each pass so rows follow the manager's latest leaderboard, and numRows
             // tracks its count.
             leaderboardPlayers = plManager.leaderboardPlayers;
-            numRows = leaderboardPlayers.Count;
+            numRows = leaderboardPlayers != null ? leaderboardPlayers.Count : 0;
 
             // Create the scrolling GUI window components
             if (leaderboardPlayers !=  null)
@@ -208,11 +217,11 @@ public class LBTable : MonoBehaviour
         // screen 1080, touch 500, scroll 240, margins 298 and 0 give 522, and 522 / 120 is row 4.
         float listPos = Screen.height - touchPos.y;
         listPos += scrollPosition.y;
-        listPos -= windowMargin.y;
+        listPos -= windowRect.y;
         listPos -= listMargin.y;
 
         int row = (int)(listPos / rowSize.y);
-        row = Mathf.Min(row, numRows);
+        row = Mathf.Min(row, numRows - 1);
 
         return row;
     }

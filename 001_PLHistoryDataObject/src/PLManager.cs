@@ -15,6 +15,7 @@ public class PLManager : MonoBehaviour {
 	private GameObject incomingScreenGO;
 	private GameObject leaderboardScreenGO;
 	private GameObject loginScreenGO;
+	private GameObject gameHomeScreenGO;
 	private GameObject practiceScreenGO;
 	private GameObject searchFriendsScreenGO;
 	private GameObject settingsScreenGO;
@@ -259,6 +260,7 @@ public class PLManager : MonoBehaviour {
 		if (Instance != null) {
 			DestroyImmediate (this.gameObject);
 			Debug.Log ("DESTROY IMMEDIATE");
+			return;
 		} else {
 			Instance = this;
 			DontDestroyOnLoad (this.gameObject);
@@ -450,8 +452,9 @@ public class PLManager : MonoBehaviour {
 			
 			if (plGameMode == PLGameMode.GUEST_MODE) { //guest mode
 				plGameMode = PLGameMode.NO_MODE;
-				loginScreenGO = (GameObject)Instantiate(Resources.Load("Game Home Screen"));
-				activeScreensGO.Add(loginScreenGO);
+				activeScreensGO.Remove(gameHomeScreenGO);
+				gameHomeScreenGO = (GameObject)Instantiate(Resources.Load("Game Home Screen"));
+				activeScreensGO.Add(gameHomeScreenGO);
 			} else if (pvpGameID != 0) {
 				LoginUser(PlayerPrefs.GetString("_username"), PlayerPrefs.GetString("_password"),  Boolean.Parse(PlayerPrefs.GetString("_isMember")), pvpGameID, string.Empty);
 			} else if (groupChallengeGameID != 0) {
@@ -639,6 +642,7 @@ public class PLManager : MonoBehaviour {
 		Time.timeScale = 1; 
 		isSingleScoreSuccessful = false;
 		isPVPScoreSuccessful = false;
+		isGroupChallengeScoreSuccessful = false;
 		plGameState = gameState;
 		openPocketLeagueDelegate();
 		ShowGameHomeScreen(string.Empty);
@@ -649,6 +653,7 @@ public class PLManager : MonoBehaviour {
 		Time.timeScale = 1;
 		isSingleScoreSuccessful = false;
 		isPVPScoreSuccessful = false;
+		isGroupChallengeScoreSuccessful = false;
 		openPocketLeagueDelegate();
 		ShowGameHomeScreen(screen);
 	}
@@ -1670,7 +1675,7 @@ public class PLManager : MonoBehaviour {
 		if (isOk) {
 			GameObject[] gameObjs = FindObjectsOfType<GameObject>();
 			loadingScreenGO.SetActive (false);
-			for (int i=1;i<gameObjs.Length;i++) {
+			for (int i=0;i<gameObjs.Length;i++) {
 				GameObject childGO = gameObjs[i];
 				if (childGO.tag != "PLManager"
 					&& childGO.tag != "Background"
@@ -1710,7 +1715,7 @@ public class PLManager : MonoBehaviour {
 	public void DisplayLoadingScreen() {
 		GameObject[] gameObjs = FindObjectsOfType<GameObject>();
 		errorScreenGO.SetActive(false);
-		for (int i=1;i<gameObjs.Length;i++) {
+		for (int i=0;i<gameObjs.Length;i++) {
 			GameObject childGO = gameObjs[i];
 			if (childGO.tag != "PLManager"
 				&& childGO.tag != "Background"

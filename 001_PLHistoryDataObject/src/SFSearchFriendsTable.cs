@@ -119,6 +119,16 @@ public class SFSearchFriendsTable : MonoBehaviour
             Debug.Log("Player selected row " + selected);
         }
 
+        else if (touch.phase == TouchPhase.Ended)
+        {
+            // A release that moved 10 or more pixels in its last frame starts the inertia.
+            if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+            {
+                scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+            }
+            timeTouchPhaseEnded = Time.time;
+        }
+
         else
         {
             //none of the above
@@ -144,7 +154,7 @@ public class SFSearchFriendsTable : MonoBehaviour
 									windowRect.height);
 	        
 	        searchFriendsPlayers = plManager.searchFriendsPlayers;
-	        numRows = searchFriendsPlayers.Count;
+	        numRows = searchFriendsPlayers != null ? searchFriendsPlayers.Count : 0;
 	        
 	        // Window id 0 must not be shared with another GUI.Window drawn in the same frame.
 	        if (searchFriendsPlayers != null) GUI.Window(0, windowRect, DoWindow, string.Empty);
@@ -219,12 +229,12 @@ public class SFSearchFriendsTable : MonoBehaviour
 
         y += scrollPosition.y;
 
-        y -= windowMargin.y;
+        y -= windowRect.y;
         y -= listMargin.y;
 
         int rowIndex = (int)(y / rowSize.y);
 
-        rowIndex = Mathf.Min(rowIndex, numRows);
+        rowIndex = Mathf.Min(rowIndex, numRows - 1);
 
         return rowIndex;
     }

@@ -112,6 +112,15 @@ public class SKTable : MonoBehaviour
         {
             Debug.Log("Player selected row " + selected.ToString());
         }
+        else if (touch.phase == TouchPhase.Ended)
+        {
+            // A release that moved 10 or more pixels in its last frame starts the inertia.
+            if (Mathf.Abs(touch.deltaPosition.y) >= 10)
+            {
+                scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+            }
+            timeTouchPhaseEnded = Time.time;
+        }
 	}
 	
 	void OnGUI()
@@ -203,11 +212,11 @@ public class SKTable : MonoBehaviour
     {
         float pos = Screen.height - touchPos.y;
         pos += scrollPosition.y;
-        pos -= windowMargin.y;
+        pos -= windowRect.y;
         pos -= listMargin.y;
 
         int index = (int)(pos / rowSize.y);
-        index = Mathf.Min(index, numRows);
+        index = Mathf.Min(index, numRows - 1);
 
         return index;
     }

@@ -100,6 +100,8 @@ public class TRCurrentRanking : MonoBehaviour
 			// test if button clicked
 			if (this.collider2D == Physics2D.OverlapPoint(mouse))
 			{
+				// The league button also closes the picker, so the flag is read from it first.
+				isRankingFilter = TRRankingFilterGO.activeSelf;
 				Debug.Log("isRankingFilter: " + isRankingFilter.ToString());
 				// Uses the flag before it is flipped below: false opens the picker and hides the
 				// table.

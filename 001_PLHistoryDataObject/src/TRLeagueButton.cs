@@ -45,9 +45,11 @@ public class TRLeagueButton : MonoBehaviour
 		GUI.skin.label.normal.textColor = Color.black;
 		
 		// Invisible button over the league name. Each press swaps between the league table and the
-		// tournament table, and closes the ranking picker if it is open.
+		// tournament table, and closes the ranking picker if it is open. A league row and the
+		// ranking button also hide the league table, so the flag is read from it first.
 		if (GUI.Button(PLScreenFunctions.PLScreenHelper.PLRect(1000, 115, 400, 70), string.Empty))
 		{
+			isLeagueTable = trLeagueTable.activeSelf;
 			trLeagueTable.SetActive(!isLeagueTable);
 			trTable.SetActive(isLeagueTable);
 			

@@ -135,6 +135,15 @@ public class TRLeagueTable : MonoBehaviour
 			{
 				Debug.Log("Player selected row " + selected);
 			}
+			else
+			{
+				// A release that moved 10 or more pixels in its last frame starts the inertia.
+				if(Mathf.Abs(touch.deltaPosition.y) >= 10)
+				{
+					scrollVelocity = (int)(touch.deltaPosition.y/touch.deltaTime);
+				}
+				timeTouchPhaseEnded = Time.time;
+			}
 		}
 	}
 	
@@ -158,7 +167,7 @@ public class TRLeagueTable : MonoBehaviour
 			leagues = plManager.leagues;
 			// Refreshed on every GUI pass, so Update and DoWindow both see the current list
 			// length.
-			numRows = leagues.Count;
+			numRows = leagues != null ? leagues.Count : 0;
 			
 			if(leagues != null)
 			{
@@ -240,14 +249,14 @@ public class TRLeagueTable : MonoBehaviour
 		
 		// manipulate the touch to account for other things
 		yPos += scrollPosition.y;
-		yPos -= windowMargin.y;
+		yPos -= windowRect.y;
 		yPos -= listMargin.y;
 		
 		// Truncation maps a y to its row. For example, yPos 200 with rows 90 high gives row 2.
 		int row = (int)(yPos/rowSize.y);
 			
 		// bring it back into range.
-		row = Mathf.Min(row, numRows);
+		row = Mathf.Min(row, numRows - 1);
 		
 		return row;
 	}

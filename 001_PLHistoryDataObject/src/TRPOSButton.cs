@@ -47,13 +47,9 @@ public class TRPOSButton : MonoBehaviour {
 				else
 				{
 					// Coming from another order, the arrow shows down and position sort is
-					// requested as descending only when the stored direction is ascending.
-					// Otherwise nothing is fetched here.
+					// requested as descending.
 					GetComponent<SpriteRenderer>().sprite = downPOSFilter;
-					if(asc)
-					{
-						plManager.RetrieveTournamentGames(plManager.trLeague, plManager.trRanking, "ORDER_BY_POS", false);
-					}
+					plManager.RetrieveTournamentGames(plManager.trLeague, plManager.trRanking, "ORDER_BY_POS", false);
 				}
 			}
 		}

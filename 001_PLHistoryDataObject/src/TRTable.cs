@@ -179,7 +179,7 @@ public class TRTable : MonoBehaviour
 			// get the list of games to display
 			tournamentGames = plManager.tournamentGames;
 			// Refreshed on every GUI pass, so Update and DoWindow both see the current row count.
-			numRows = tournamentGames.Count;
+			numRows = tournamentGames != null ? tournamentGames.Count : 0;
 			
 			if(tournamentGames != null)
 			{
@@ -261,14 +261,14 @@ public class TRTable : MonoBehaviour
 		
 		// manipulate the touch to account for other things
 		yPos += scrollPosition.y;
-		yPos -= windowMargin.y;
+		yPos -= windowRect.y;
 		yPos -= listMargin.y;
 		
 		// Truncation maps a y to its row. For example, yPos 250 with rows 120 high gives row 2.
 		int row = (int)(yPos/rowSize.y);
 			
 		// bring it back into range.
-		row = Mathf.Min(row, numRows);
+		row = Mathf.Min(row, numRows - 1);
 		
 		return row;
 	}

@@ -47,13 +47,9 @@ public class TRUserButton : MonoBehaviour {
 				else
 				{
 					// Coming from another order, the arrow shows down and name sort is requested
-					// as descending only when the stored direction is ascending. Otherwise nothing
-					// is fetched here.
+					// as descending.
 					GetComponent<SpriteRenderer>().sprite = downFilter;
-					if(asc)
-					{
-						plManager.RetrieveTournamentGames(plManager.trLeague, plManager.trRanking, "ORDER_BY_NAME", false);
-					}
+					plManager.RetrieveTournamentGames(plManager.trLeague, plManager.trRanking, "ORDER_BY_NAME", false);
 				}
 			}
 		}

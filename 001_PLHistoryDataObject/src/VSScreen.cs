@@ -131,13 +131,14 @@ public class VSScreen : MonoBehaviour
 			// bool.Parse throws unless the stored string is "true" or "false" in any case, so
 			// "_isMember" must be written before this screen is shown.
 			bool isMember = bool.Parse(PlayerPrefs.GetString("_isMember"));
-			if (!isMember)
+			// A new sprite is made only when the texture changes, not on every frame.
+			if (!isMember && gemSR.sprite.texture != plManager.gemNonMemberTexture)
 			{
 				// Sprite.Create takes a pivot normalised to the rect. A rect 100 pixels wide gives
 				// 0.5, the centre, and one 200 pixels wide gives 1, the right edge.
 				gemSR.sprite = Sprite.Create(plManager.gemNonMemberTexture, rect, new Vector2(rect.width/200f, rect.height/200f));
 			}
-			else
+			else if (isMember && gemSR.sprite.texture != plManager.gemGrade1Texture)
 			{	
 				gemSR.sprite = Sprite.Create(plManager.gemGrade1Texture, rect, new Vector2(rect.width/200f, rect.height/200f));
 			}	
@@ -305,6 +306,7 @@ public class VSScreen : MonoBehaviour
 				if (mirroredHistory.host.status == "PENDING")
 				{
 					leftScore = "PENDING!";
+					vsHostStatusGO.GetComponent<SpriteRenderer>().sprite = null;
 				}
 				else
 				{
@@ -333,6 +335,7 @@ public class VSScreen : MonoBehaviour
 				if (mirroredHistory.guest.status == "PENDING")
 				{
 					rightScore = "PENDING!";
+					vsGuestStatusGO.GetComponent<SpriteRenderer>().sprite = null;
 				}
 				else
 				{
@@ -515,6 +518,7 @@ public class VSScreen : MonoBehaviour
 			if (mirroredGame.host.status == "PENDING")
 			{
 				leftScore = "PENDING!";
+				vsHostStatusGO.GetComponent<SpriteRenderer>().sprite = null;
 			}
 			else
 			{
@@ -542,6 +546,7 @@ public class VSScreen : MonoBehaviour
 			if (mirroredGame.guest.status == "PENDING")
 			{
 				rightScore = "PENDING!";
+				vsGuestStatusGO.GetComponent<SpriteRenderer>().sprite = null;
 			}
 			else
 			{

@@ -108,14 +108,16 @@ public class Detector : MonoBehaviour {
 			    if((items[i] as GameObject).tag == "Item" ){
 					(items[i] as GameObject).tag = "Kicked";
 					myPlayer.addScore(55, (items[i] as GameObject).transform.position);
-					Instantiate(pow, pozition, Quaternion.identity);
+					if(pow != null)
+						Instantiate(pow, pozition, Quaternion.identity);
 				}
 				
 				if((items[i] as GameObject).tag == "Heal" ){
 					(items[i] as GameObject).tag = "Kicked";
 					// Punching away a first-aid kit costs 35 points instead of scoring.
 					myPlayer.minusScore(35, (items[i] as GameObject).transform.position);
-					Instantiate(pow, pozition, Quaternion.identity);
+					if(pow != null)
+						Instantiate(pow, pozition, Quaternion.identity);
 				}
 			}
 		}

@@ -17,6 +17,7 @@ namespace UnityEngine {
 
 	public sealed class Sprite : Object {
 		public Rect rect { get; private set; }
+		public Texture2D texture { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
 			return Create(texture, rect, pivot, 100);
@@ -25,6 +26,7 @@ namespace UnityEngine {
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
 			Sprite s = new Sprite();
 			s.rect = rect;
+			s.texture = texture;
 			s.name = texture == null ? "Sprite" : texture.name;
 			return s;
 		}

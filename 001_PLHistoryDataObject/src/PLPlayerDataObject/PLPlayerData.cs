@@ -149,6 +149,9 @@ namespace PLPlayerDataObject
 			if (d.Contains("loseCount")) {
 				playerData.loseCount = Int32.Parse(d["loseCount"].ToString());
 			}
+			if (d.Contains("drawCount")) {
+				playerData.drawCount = Int32.Parse(d["drawCount"].ToString());
+			}
 			if (d.Contains("gameCount")) {
 				playerData.gameCount = Int32.Parse(d["gameCount"].ToString());
 			}
