@@ -605,7 +605,10 @@ public class PLManager : MonoBehaviour {
 	
 	private void HideActiveScreens() {
 		for (int i=0;i<activeScreensGO.Count;i++) {
-			activeScreensGO[i].SetActive(false);
+			// A guest's Game Home screen goes with the game scene.
+			if (activeScreensGO[i] != null) {
+				activeScreensGO[i].SetActive(false);
+			}
 		}
 	}
 	
