@@ -1,5 +1,5 @@
 // Stand-in for UnityScript's runtime Array (UnityScript.Lang.Array): a list that scripts push to and
-// index, kept in CollectionBase's inner list so that casts to CollectionBase work on it.
+// index, kept in CollectionBase's inner list, which also gives it RemoveAt and Clear.
 using System.Collections;
 
 namespace UnityScript.Lang {

@@ -61,7 +61,7 @@ public class Detector : MonoBehaviour {
 	/// </summary>
 	public virtual void removeAllItems (){
 		for(int i = items.length - 1; i >= 0; i --){
-			((System.Collections.CollectionBase)items).RemoveAt(i);
+			items.RemoveAt(i);
 		}
 	}
 	
@@ -71,10 +71,10 @@ public class Detector : MonoBehaviour {
 			// while the list is searched.
 			if(!RuntimeServices.EqualityOperator(items[i], null)){
 				if(items[i] == obj)
-					((System.Collections.CollectionBase)items).RemoveAt(i);
+					items.RemoveAt(i);
 			}
 			else{
-				((System.Collections.CollectionBase)items).RemoveAt(i);
+				items.RemoveAt(i);
 			}
 		}
 	}
@@ -82,13 +82,13 @@ public class Detector : MonoBehaviour {
 	public virtual void destroyAllItems (){
 		for(int i = items.length - 1; i >= 0; i --){
 			Destroy(items[i] as UnityEngine.Object);
-			((System.Collections.CollectionBase)items).RemoveAt(i);
+			items.RemoveAt(i);
 		}
 	}
 	
 	public virtual void kickItemsAway (){
 		int i = 0;
-		Vector3 pozition= new Vector3();
+		Vector3 position= new Vector3();
 		for(i = 0; i < items.length; i ++){
 			if(!RuntimeServices.EqualityOperator(items[i], null)){
 				Vector3 velocity = (items[i] as GameObject).rigidbody.velocity;
@@ -101,15 +101,15 @@ public class Detector : MonoBehaviour {
 				(items[i] as GameObject).rigidbody.velocity = velocity;
 				
 				if(pow != null){
-					pozition = (items[i] as GameObject).transform.position;
+					position = (items[i] as GameObject).transform.position;
 					// The pow effect is placed 3500 units left of the item's position.
-					pozition.x -= 3500f;
+					position.x -= 3500f;
 				}
 			    if((items[i] as GameObject).tag == "Item" ){
 					(items[i] as GameObject).tag = "Kicked";
 					myPlayer.addScore(55, (items[i] as GameObject).transform.position);
 					if(pow != null)
-						Instantiate(pow, pozition, Quaternion.identity);
+						Instantiate(pow, position, Quaternion.identity);
 				}
 				
 				if((items[i] as GameObject).tag == "Heal" ){
@@ -117,10 +117,10 @@ public class Detector : MonoBehaviour {
 					// Punching away a first-aid kit costs 35 points instead of scoring.
 					myPlayer.minusScore(35, (items[i] as GameObject).transform.position);
 					if(pow != null)
-						Instantiate(pow, pozition, Quaternion.identity);
+						Instantiate(pow, position, Quaternion.identity);
 				}
 			}
 		}
-		((System.Collections.CollectionBase)items).Clear();
+		items.Clear();
 	}
 }

@@ -7,10 +7,10 @@ public class FlyingText : MonoBehaviour {
 	public virtual void Update (){
 		// A fresh two-second coroutine starts every frame; the first to finish destroys the text.
 		StartCoroutine(DestroyText());
-		Vector3 pozition = transform.position;
+		Vector3 position = transform.position;
 		// Rises at 100 units per second regardless of frame rate.
-		pozition.y = transform.position.y + (100 * Time.deltaTime);
-		transform.position = pozition;
+		position.y = transform.position.y + (100 * Time.deltaTime);
+		transform.position = position;
 	}
 	
 	public virtual IEnumerator DestroyText (){

@@ -185,11 +185,11 @@ public class Ingame : MonoBehaviour {
 				if(nextActionTime < Time.time){
 				
 					// Roughly half the spawns come from each side.
-					int pozitions = UnityEngine.Random.Range(0, 1000);
+					int side = UnityEngine.Random.Range(0, 1000);
 					int spID = UnityEngine.Random.Range(0, 6);
 					GameObject obj = null;
 					
-					if(pozitions < 500){
+					if(side < 500){
 						obj = UnityEngine.Object.Instantiate(items[spID] as UnityEngine.Object, spawnLeft.position, Quaternion.identity) as GameObject;
 						Vector3 velocity = obj.rigidbody.velocity;
 						// Speed grows with play time: at 60 seconds it is 800 + 60 * 7 = 1220.
@@ -340,9 +340,9 @@ public class Ingame : MonoBehaviour {
 			mainMenuButtonObject.SetActive(false);
 			highScoreObject.SetActive(false);
 			
-			Vector3 pozition = scoreObject.transform.position;
-			pozition.y = 183;
-			scoreObject.transform.position = pozition;
+			Vector3 position = scoreObject.transform.position;
+			position.y = 183;
+			scoreObject.transform.position = position;
 			
 			plGameOverButton.SetActive(true);
 		}else{

@@ -20,14 +20,14 @@ public class Player : MonoBehaviour {
 		rightDetector.kickItemsAway();
 	}
 	
-	public virtual void addScore (int points, Vector3 pozition){
+	public virtual void addScore (int points, Vector3 position){
 		score += points;
-		showPoints("+" + points, pozition);
+		showPoints("+" + points, position);
 	}
 	
-	public virtual void minusScore (int points, Vector3 pozition){
+	public virtual void minusScore (int points, Vector3 position){
 		score -= points;
-		showPoints("-" + points, pozition);
+		showPoints("-" + points, position);
 	}
 	
 	// Hearts stay between 0 and 5; Ingame ends the round when they reach 0.
@@ -41,8 +41,8 @@ public class Player : MonoBehaviour {
 			hp++;
 	}
 	
-	public virtual void showPoints (string points, Vector3 pozition){
-		GameObject obj = Instantiate(flyingText, pozition, Quaternion.identity) as GameObject;
+	public virtual void showPoints (string points, Vector3 position){
+		GameObject obj = Instantiate(flyingText, position, Quaternion.identity) as GameObject;
 		((exSpriteFont)obj.GetComponent(typeof(exSpriteFont))).text = points;
 	}
 }
