@@ -14,11 +14,11 @@ public class LBTournamentButton : MonoBehaviour {
 		{
 			
 			// We need to actually hit an object
-			Vector3 dd3 = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
-			Vector2 tt2 = new Vector2(dd3.x,dd3.y);
+			Vector3 worldPoint = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 touchPos = new Vector2(worldPoint.x,worldPoint.y);
 			
 			// We need to hit THIS object
-			if (this.collider2D == Physics2D.OverlapPoint(tt2) )
+			if (this.collider2D == Physics2D.OverlapPoint(touchPos) )
 			{
 				// Opens the tournament screen.
 				plManager.ShowScreen("Tournament Screen");

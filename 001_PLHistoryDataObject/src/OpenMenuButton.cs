@@ -21,11 +21,11 @@ public class OpenMenuButton : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0) )
 		{			
 			// We need to actually hit an object
-			Vector3 dd3 = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
-			Vector2 tt2 = new Vector2(dd3.x,dd3.y);
+			Vector3 worldPoint = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 touchPos = new Vector2(worldPoint.x,worldPoint.y);
 			
 			// We need to hit THIS object
-			if (this.collider2D == Physics2D.OverlapPoint(tt2, 1, (-2f),2f) )
+			if (this.collider2D == Physics2D.OverlapPoint(touchPos, 1, (-2f),2f) )
 			{
 				Debug.Log("Open menu button touched");
 				// Button and menu both receive the openMenu trigger so their animations start

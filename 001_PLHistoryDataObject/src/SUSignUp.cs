@@ -17,10 +17,10 @@ public class SUSignUp : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			// convert from mouse point to world position
-			Vector3 screenPos = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 mouseWorldPos = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
 		
 			// create a world rect for mouse point
-			Vector2 mouse = new Vector2(screenPos.x, screenPos.y);
+			Vector2 mouse = new Vector2(mouseWorldPos.x, mouseWorldPos.y);
 		
 			// test if button clicked
 			if (this.collider2D == Physics2D.OverlapPoint(mouse))

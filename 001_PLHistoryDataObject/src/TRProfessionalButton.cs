@@ -18,8 +18,8 @@ public class TRProfessionalButton : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) 
 		{
 			// see if the finger clicked on the box in the scene screen
-			Vector3 screenCoords = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
-			Vector2 touchCoords = new Vector2(screenCoords.x, screenCoords.y);
+			Vector3 worldCoords = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 touchCoords = new Vector2(worldCoords.x, worldCoords.y);
 			if (collider2D == Physics2D.OverlapPoint(touchCoords)) 
 			{
 				// retrieve the professional ranking

@@ -22,8 +22,8 @@ public class TRUserButton : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) 
 		{
 			// see if the finger clicked on the box in the scene screen
-			Vector3 screenCoords = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
-			Vector2 touchCoords = new Vector2(screenCoords.x, screenCoords.y);
+			Vector3 worldCoords = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 touchCoords = new Vector2(worldCoords.x, worldCoords.y);
 			if (collider2D == Physics2D.OverlapPoint(touchCoords)) 
 			{
 				// darken the button	

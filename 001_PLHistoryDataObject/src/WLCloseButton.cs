@@ -17,9 +17,9 @@ public class WLCloseButton : MonoBehaviour {
 		if (Input.GetMouseButtonDown (0)) {
 			
 			//get tap
-			Vector3 mousePos2D = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 mouseWorldPos = plManager.plCamera.ScreenToWorldPoint(Input.mousePosition);
 			// Drops the camera's z so the tap can be tested against 2D colliders.
-			Vector2 mousePos = new Vector2(mousePos2D.x, mousePos2D.y);
+			Vector2 mousePos = new Vector2(mouseWorldPos.x, mouseWorldPos.y);
 			
 			//go to home screen
 			if(GetComponent<Collider2D>() == Physics2D.OverlapPoint(mousePos)){
