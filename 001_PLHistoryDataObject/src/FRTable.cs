@@ -66,7 +66,7 @@ public class FRTable : MonoBehaviour {
 			selected = -1;
 			if (scrollVelocity != 0.0f)
 			{
-				// slow down over timeout
+				// slow down over time
 				float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 				
 		        // Velocity flips at either end so the list bounces. With 10 rows of 120 and a 600
@@ -223,9 +223,9 @@ public class FRTable : MonoBehaviour {
 	}
 	
 	private bool IsTouchInsideList(Vector2 touchPos) {		// Touch/mouse position
-		Vector2 mp = new Vector2(touchPos.x, Screen.height-touchPos.y);
+		Vector2 screenPos = new Vector2(touchPos.x, Screen.height-touchPos.y);
 		// The list rect is offset by the window position plus listMargin, in GUI coordinates.
-		return ( new Rect(listMargin.x+windowRect.x, listMargin.y+windowRect.y, listSize.x, listSize.y) ).Contains(mp);
+		return ( new Rect(listMargin.x+windowRect.x, listMargin.y+windowRect.y, listSize.x, listSize.y) ).Contains(screenPos);
 	}
 	
 	//---------------------------------------------

@@ -70,7 +70,7 @@ public class GCTable : MonoBehaviour {
 			selected = -1;
 			if (scrollVelocity != 0.0f)
 			{
-				// slow down over timeout
+				// slow down over time
 				float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 				
 		        // Bounce limit is content height minus visible height: 10 rows of 120 in a 600
@@ -222,8 +222,8 @@ public class GCTable : MonoBehaviour {
 	}
 	
 	private bool IsTouchInsideList(Vector2 touchPos) {		// Touch/mouse position
-		Vector2 mp = new Vector2(touchPos.x, Screen.height-touchPos.y);
-		return ( new Rect(listMargin.x+windowRect.x, listMargin.y+windowRect.y, listSize.x, listSize.y) ).Contains(mp);
+		Vector2 screenPos = new Vector2(touchPos.x, Screen.height-touchPos.y);
+		return ( new Rect(listMargin.x+windowRect.x, listMargin.y+windowRect.y, listSize.x, listSize.y) ).Contains(screenPos);
 	}
 	
 	//---------------------------------------------

@@ -15,15 +15,15 @@ public class HMPracticeScreen : MonoBehaviour {
 	private GameObject coinTextGO;
 	private GameObject gemTextGO;
 	private GameObject totalTimeGO;
-	private GameObject datelineGO;
+	private GameObject deadlineGO;
 
 	private GameObject nameGO;
 	private GameObject levelGO;
 	private GameObject lastResultGO;
 
-	private float dateline = 0;
-	private string datelineString = "00:00";
-	private bool isBlinkDateline= false;
+	private float deadline = 0;
+	private string deadlineString = "00:00";
+	private bool isBlinkDeadline= false;
 	
 	private float currentTime = 0;
 	
@@ -46,11 +46,11 @@ public class HMPracticeScreen : MonoBehaviour {
 			
 		// The deadline in seconds comes from stored hours and minutes, e.g. 2 h 30 m gives 9000.
 		// Missing keys read as 0.
-		dateline = PlayerPrefs.GetInt("remainingHours") * 60*60 + PlayerPrefs.GetInt("remainingMinutes") * 60;
+		deadline = PlayerPrefs.GetInt("remainingHours") * 60*60 + PlayerPrefs.GetInt("remainingMinutes") * 60;
 		playedTime = PlayerPrefs.GetInt("playedTime");
 		remainingPlayedTime = PlayerPrefs.GetInt("remainingPlayedTime");
 		
-		Debug.Log("dateline " + dateline);
+		Debug.Log("deadline " + deadline);
 		Debug.Log("Played Time " + playedTime);
 		Debug.Log("remaining played time " + remainingPlayedTime);
 		
@@ -67,8 +67,8 @@ public class HMPracticeScreen : MonoBehaviour {
 		Rect rect = sr.sprite.rect;
 		
 		// _isMember must hold "True" or "False", since bool.Parse throws on anything else.
-		bool _isMember = bool.Parse(PlayerPrefs.GetString("_isMember"));
-		if(_isMember == false){
+		bool isMember = bool.Parse(PlayerPrefs.GetString("_isMember"));
+		if(isMember == false){
 			// Keeps the old sprite's rect so the new texture is cut to the same region.
 			sr.sprite = Sprite.Create (plManager.gemNonMemberTexture, rect, new Vector2(rect.width/200,rect.height/200));
 		}
@@ -85,15 +85,15 @@ public class HMPracticeScreen : MonoBehaviour {
 		
 		// Toggles once a second, so the colon shows for one second and hides for the next.
 		if(currentTime >= 1){
-			BlinkDateline();
+			BlinkDeadline();
 			currentTime = 00.0f;
 		}
 		
-		UpdateDateline();
+		UpdateDeadline();
 	}
 	
-	public void BlinkDateline(){
-		isBlinkDateline = !isBlinkDateline;
+	public void BlinkDeadline(){
+		isBlinkDeadline = !isBlinkDeadline;
 	}
 	
 	void OnGUI(){
@@ -123,9 +123,9 @@ public class HMPracticeScreen : MonoBehaviour {
 		GUI.skin.label.normal.textColor = Color.white;
 		GUI.skin.label.fontSize = PLScreenFunctions.PLScreenHelper.FontSize(13);
 		GUI.skin.label.alignment = TextAnchor.UpperCenter;
-		GUI.Label( PLScreenFunctions.PLScreenHelper.PLRect(1338,765,400,200), datelineString );
+		GUI.Label( PLScreenFunctions.PLScreenHelper.PLRect(1338,765,400,200), deadlineString );
 		
-		if(isBlinkDateline){
+		if(isBlinkDeadline){
 			// The blinking colon is drawn 10 units above the countdown on alternate seconds.
 			GUI.Label( PLScreenFunctions.PLScreenHelper.PLRect(1338,755,400,200), ":" );
 		}
@@ -147,12 +147,12 @@ public class HMPracticeScreen : MonoBehaviour {
 		GUI.skin.label.fontSize = PLScreenFunctions.PLScreenHelper.FontSize(22);
 	}
 	
-	private void UpdateDateline(){
+	private void UpdateDeadline(){
 		
-		dateline = dateline - Time.deltaTime;
+		deadline = deadline - Time.deltaTime;
 		
 		// Rounded to whole seconds, then to minutes, e.g. 9000 shows "02h    30m".
-		datelineString = FormatTimeToHourMinBlink(Mathf.RoundToInt(dateline));
+		deadlineString = FormatTimeToHourMinBlink(Mathf.RoundToInt(deadline));
 	}
 	
 	/// <summary>

@@ -174,7 +174,7 @@ public class HSTable : MonoBehaviour {
 			// y offset forward.
 			if(nextRowRect.yMax >= scrollPosition.y && nextRowRect.yMin <= scrollPosition.y + listRect.height)
 			{
-				bool isRowButtonPressped = false;
+				bool isRowButtonPressed = false;
 			
 				string emptyString = String.Empty;
 			
@@ -183,18 +183,18 @@ public class HSTable : MonoBehaviour {
 				{
 					// Row content is drawn first, so the full-row button is laid over it.
 					DoRow(nextRowRect.y, i);
-					isRowButtonPressped = GUI.Button(nextRowRect, emptyString, rowSelectedStyle);
+					isRowButtonPressed = GUI.Button(nextRowRect, emptyString, rowSelectedStyle);
 				
 					Debug.Log("Player mouse-clicked on row " + i);
 				}				
 				else
 				{
 					DoRow(nextRowRect.y, i);
-					isRowButtonPressped = GUI.Button(nextRowRect, emptyString);
+					isRowButtonPressed = GUI.Button(nextRowRect, emptyString);
 				}
 				
 			
-				if(isRowButtonPressped)
+				if(isRowButtonPressed)
 				{
 					if(Application.platform != RuntimePlatform.IPhonePlayer)
 					{

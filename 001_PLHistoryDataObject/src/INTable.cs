@@ -167,7 +167,7 @@ public class INTable : MonoBehaviour {
 			// forward.
 			if(nextRowRect.yMax >= scrollPosition.y && nextRowRect.yMin <= scrollPosition.y + listRect.height)
 			{
-				bool isRowButtonPressped = false;
+				bool isRowButtonPressed = false;
 			
 				string emptyString = String.Empty;
 			
@@ -175,18 +175,18 @@ public class INTable : MonoBehaviour {
 				if(i == selected)
 				{
 					DoRow(nextRowRect.y, i);
-					isRowButtonPressped = GUI.Button(nextRowRect, emptyString, rowSelectedStyle);
+					isRowButtonPressed = GUI.Button(nextRowRect, emptyString, rowSelectedStyle);
 				
 					Debug.Log("Player mouse-clicked on row " + i);
 				}				
 				else
 				{
 					DoRow(nextRowRect.y, i);
-					isRowButtonPressped = GUI.Button(nextRowRect, emptyString);
+					isRowButtonPressed = GUI.Button(nextRowRect, emptyString);
 				}
 				
 			
-				if(isRowButtonPressped)
+				if(isRowButtonPressed)
 				{
 					if(Application.platform != RuntimePlatform.IPhonePlayer)
 					{

@@ -191,20 +191,20 @@ public class SFSearchFriendsTable : MonoBehaviour
             {
 
                 bool pressed = false;
-                string row = string.Empty;
+                string rowText = string.Empty;
 
                 // Both branches draw the same row content first. Only the selected row's overlay
                 // button uses rowSelectedStyle.
                 if (i == selected)
                 {
                 	DoRow(rowRect.y, i);
-                    pressed = GUI.Button(rowRect, row, rowSelectedStyle);
+                    pressed = GUI.Button(rowRect, rowText, rowSelectedStyle);
                     Debug.Log("Player mouse-clicked on row " + i);
                 }
                 else
                 {
                 	DoRow(rowRect.y, i);
-                    pressed = GUI.Button(rowRect, row);
+                    pressed = GUI.Button(rowRect, rowText);
                 }
 
                 if (pressed && Application.platform != RuntimePlatform.IPhonePlayer)

@@ -88,8 +88,8 @@ namespace PLPlayerDataObject
 		/// <summary>
 		/// The text must hold a JSON object. An array or a single value fails the IDictionary cast.
 		/// </summary>
-		static public PLPlayerData ParsePlayerDataJSON(string j){
-			IDictionary dict = (IDictionary) Json.Deserialize(j);
+		static public PLPlayerData ParsePlayerDataJSON(string json){
+			IDictionary dict = (IDictionary) Json.Deserialize(json);
 			
 			return CreatePlayerDataFromDict(dict);
 		}
