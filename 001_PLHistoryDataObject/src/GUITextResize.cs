@@ -15,8 +15,8 @@ public class GUITextResize : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		xScale = (float)Screen.width / screenWidth;
-		yScale = (float)Screen.height / screenHeight;
+		xScale = Screen.width / screenWidth;
+		yScale = Screen.height / screenHeight;
 		
 		GUIText text = GetComponent<GUIText>();
 		// A GUIText left at the default size 0 takes fontRatio instead.

@@ -1379,8 +1379,7 @@ public class PLManager : MonoBehaviour {
 	
 	public void submitSingleModeScore (double score) {
 		plGameMode = PLGameMode.NO_MODE;
-		string id = "id " + singleGameID.ToString() + "score " + score.ToString();
-		Debug.Log (id);
+		Debug.Log ("id " + singleGameID.ToString() + "score " + score.ToString());
 		string url = string.Format(pocketLeagueAPI + "/api/game/single/score");
 		WWWForm form = GetAuthPostParam();
 		form.AddField("game", singleGameID);

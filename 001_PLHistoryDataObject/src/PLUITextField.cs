@@ -75,7 +75,6 @@ public class PLUITextField : MonoBehaviour {
 		float w = rect.width * PLScreenFunctions.PLScreenHelper.XScale();
 		float h = rect.height * PLScreenFunctions.PLScreenHelper.YScale();
 		
-		Rect newRect = new Rect(x, y, w, h);
-		return newRect;
+		return new Rect(x, y, w, h);
 	}
 }

@@ -317,7 +317,7 @@ public class TRTable : MonoBehaviour
 		GUI.Label(PLScreenFunctions.PLScreenHelper.PLRectRow(560, 30, 500, 100, rowOffset), "LVL " + thisGame.guest.level.ToString());	
 
 		// Show rec
-		GUI.Label(PLScreenFunctions.PLScreenHelper.PLRectRow(790, 30, 500, 100, rowOffset), thisGame.guest.@record);	
+		GUI.Label(PLScreenFunctions.PLScreenHelper.PLRectRow(790, 30, 500, 100, rowOffset), thisGame.guest.record);	
 		
 		// Show game count rank
 		GUI.Label(PLScreenFunctions.PLScreenHelper.PLRectRow(1146, 30, 200, 100, rowOffset), thisGame.guest.gameCount.ToString());	

@@ -278,8 +278,7 @@ namespace PLHistoryDataObject {
 			List<PLHistoryData> outputGames = new List<PLHistoryData>();
 			
 			for(int i = 0; i < inputGames.Count; i++) {			
-				PLHistoryData item = ParseHistoryData((IDictionary)inputGames[i]);
-				outputGames.Add(item);
+				outputGames.Add(ParseHistoryData((IDictionary)inputGames[i]));
 			}
 			
 			return outputGames;

@@ -13,9 +13,7 @@ namespace PLScreenFunctions
 			float screenRatio = (float) Screen.width / (float) Screen.height;
 			
 			// Screen aspect relative to 16:9. For example, 1024x768 gives 1.333 / 1.778 = 0.75.
-			float scaleHeight = screenRatio / resolutionRatio;
-			
-			return scaleHeight;
+			return screenRatio / resolutionRatio;
 		}
 		
 		static public float XScale() {
