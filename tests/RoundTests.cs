@@ -1,4 +1,4 @@
-// The arcade round (002_part) as the league starts it, and its way back to the league: jobs 18,
+// The arcade round (Round/) as the league starts it, and its way back to the league: jobs 18,
 // 19, 22-26 and the round's rules. Time passes with `wait`; rounds repeat (Engine.Reset re-seeds
 // Random), so the same items come at the same moments on every run.
 using System;
